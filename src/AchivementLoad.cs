@@ -1,7 +1,4 @@
 using UnityEngine;
-using GooglePlayGames;
-using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine.SocialPlatforms;
 
 public enum LAST_WORK

@@ -3,12 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 
-public enum BasicPopupType
-{
-    OK,
-    YES_NO
-};
-
 public class BasicPopup : MonoBehaviour
 {
     public PopupClose popupCloser;

@@ -46,6 +46,10 @@ public class BeatSelectPopup2 : MonoBehaviour
     INAPPITEM[] storeKey;
 
     public Sound_Manager m_SoundManager;
+    /// <summary>
+    /// Album covers by SOUND_SET index; Sound_Manager.GetAlbumCover reads them.
+    /// </summary>
+    public Sprite[] albumCover;
 
     public Animator animator;
     public GameObject scrollView, btnSelect;
@@ -69,7 +73,7 @@ public class BeatSelectPopup2 : MonoBehaviour
         InApp_Manager.OnComplete = null;
     }
     void OnEnable() {
-        if (MainSceneScript.mode == GameMode.MainMenu) { MainSceneScript.Instance.StopMainMusic(); }
+        if (MainSceneScript.mode == GameMode.StageSelect) { MainSceneScript.Instance.StopMainMusic(); }
         // Copy the values before swapping, because Cell_Count is about to point at the preview
         // array.
         System.Array.Copy(Data_Manager.Instance.Cell_Count, Cell_Count_backup, 12);
@@ -104,6 +108,15 @@ public class BeatSelectPopup2 : MonoBehaviour
         ScrollInit();
     }
     void ScrollInit() {
+        scrollView.SetActive(true);
+        var scrollManager = scrollView.GetComponent<BeatSelectScrollManager>();
+        albumTitle = new string[5];
+        for (int i = 0; i < albumTitle.Length; i++)
+            albumTitle[i] = m_SoundManager.GetAlbumTitle(i);
+        scrollManager.SetData(albumTitle, albumCover);
+        scrollManager.onSelected = OnSelected;
+        scrollManager.currAlbum = (int)OriginBeat;
+        scrollManager.ScrollReset();
         btnSelect.SetActive(true);
         SetAlbumImage(OriginBeat);
     }
@@ -282,7 +295,7 @@ public class BeatSelectPopup2 : MonoBehaviour
             }
             // Puts back the array saved in OnEnable, so the preview array never leaks into play.
             Data_Manager.Instance.Cell_Count = Cell_Count_backup;
-            if (MainSceneScript.mode == GameMode.MainMenu) { MainSceneScript.Instance.StartCoroutine("MainMusic"); }
+            if (MainSceneScript.mode == GameMode.StageSelect) { MainSceneScript.Instance.StartCoroutine("MainMusic"); }
             else
             {
                 m_SoundManager.StartAudioAnyway();

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Coin items are 0 to 4, REMOVE_ADS is 5, and MUSIC_2 to MUSIC_10 are 6 to 14. There is no
+/// Coin items are 0 to 4, REMOVE_ADS is 5, and MUSIC_2 to MUSIC_11 are 6 to 15. There is no
 /// MUSIC_1.
 /// </summary>
 public enum INAPPITEM
@@ -22,4 +22,5 @@ public enum INAPPITEM
     MUSIC_8,
     MUSIC_9,
     MUSIC_10,
+    MUSIC_11,
 }

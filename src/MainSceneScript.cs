@@ -245,6 +245,15 @@ public class MainSceneScript : MonoBehaviour
         });
     }
 
+    /// <summary>
+    /// ClassicModeSelectPopup's choice: 1, 2, 3 are MAPSIZE.MAP_4x4, MAP_5x5, MAP_6x6.
+    /// </summary>
+    public void OnSelectClassicMode(int mapSize)
+    {
+        Simulator.classicMapSize = (MAPSIZE)mapSize;
+        OnClassic();
+    }
+
     public Animator classicBtnCat;
 
     public void OnStage()

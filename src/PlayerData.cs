@@ -30,6 +30,10 @@ public class PlayerData
     public int lastHOpenLevel;
     public int lastHPlayLevel;
     public int[] itemCount;
+    /// <summary>
+    /// How many of each block 2 to 4096 were made in classic mode (Data_Manager.m_GetNumCell).
+    /// </summary>
+    public int[] numCell = new int[12];
 
     public List<ScoreData> scoreList = new List<ScoreData>();
     public List<ScoreData> hardscoreList = new List<ScoreData>();
@@ -427,6 +431,10 @@ public class PlayerData
             data.AddItem(2, 3);
             data.AddItem(3, 3);
             data.AddItem(4, 3);
+        }
+        if (data.numCell == null)
+        {
+            data.numCell = new int[12];
         }
         if (data.musicItem == null)
         {

@@ -37,7 +37,7 @@ public class Sound_Manager : MonoBehaviour
     public AudioMixerSnapshot pause;
     public AudioMixerSnapshot stop;
 
-    public BeatSelectPopup beatPopup;
+    public BeatSelectPopup2 beatPopup;
 
     private bool idleCheckTime = false;
 

@@ -77,7 +77,7 @@ public class UIMusicShop : MonoBehaviour
 
     void OnEnable()
     {
-        if (MainSceneScript.mode == GameMode.MainMenu) { MainSceneScript.Instance.StopMainMusic();}
+        if (MainSceneScript.mode == GameMode.StageSelect) { MainSceneScript.Instance.StopMainMusic();}
 
         // The new marks show until the shop has been closed once, which sets BEATUPDATE1 to 1.
         bool isOld = PlayerPrefs.GetInt("BEATUPDATE1", 0) == 0;
@@ -258,7 +258,7 @@ public class UIMusicShop : MonoBehaviour
                 Data_Manager.Instance.m_Sound_Manager.ChangeSet(OriginBeat);
             }
             Data_Manager.Instance.Cell_Count = Cell_Count_backup;
-            if (MainSceneScript.mode == GameMode.MainMenu) { MainSceneScript.Instance.StartCoroutine("MainMusic"); }
+            if (MainSceneScript.mode == GameMode.StageSelect) { MainSceneScript.Instance.StartCoroutine("MainMusic"); }
             else
             {
                 Data_Manager.Instance.m_Sound_Manager.StartAudioAnyway();

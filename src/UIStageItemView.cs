@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 
 using EnhancedUI.EnhancedScroller;
 
-using SODE;
 using Lean.Pool;
 
 using Lorvoro;

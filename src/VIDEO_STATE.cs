@@ -1,0 +1,8 @@
+/// <summary>
+/// What a rewarded video is being watched for.
+/// </summary>
+public enum VIDEO_STATE
+{
+    NONE,
+    CONTINUE
+}
