@@ -63,6 +63,7 @@ public static class MainScene
         bg.m_BoardCenter.position = new Vector3(360, 600, 0);
         bg.m_BoardCenter.sizeDelta = new Vector2(640, 640);
         bg.m_BGPrefab = Prefab("bgPanel").AddComponent<BGPanel>();
+        Fill(bg.m_BGPrefab);
         var panel = Prefab("panel").AddComponent<Panel_Script>();
         Fill(panel);
         panel.rootAnimator = panel.gameObject.AddComponent<Animator>();
@@ -129,11 +130,16 @@ public static class MainScene
 
         foreach (var c in canvas.GetComponentsInChildren<Component>(true))
             Fill(c);
+        // Only the stage top info has missions.
+        UnityEngine.Object.Destroy(data.m_TopInfo_Classic.stageMissionInfo.gameObject);
+        data.m_TopInfo_Classic.stageMissionInfo = null;
         foreach (var popup in canvas.GetComponentsInChildren<PopupHelper>(true))
             popup.gameObject.SetActive(false);
         data.m_ClassicModeClearPopup.gameObject.SetActive(false);
         data.m_CollectionGetPopup.gameObject.SetActive(false);
         data.dailyMissionCompletePopup.gameObject.SetActive(false);
+        data.m_TopInfo_Classic.gameObject.SetActive(false);
+        data.m_TopInfo_Stage.gameObject.SetActive(false);
         main.gameScene.SetActive(false);
         main.gameSceneUI.SetActive(false);
         loader.cover.transform.SetParent(canvas);

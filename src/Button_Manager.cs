@@ -31,8 +31,6 @@ public class Button_Manager : MonoBehaviour
     public void Init()
     {
         selectedItem = -1;
-        Data_Manager.Instance.m_TopInfo_Classic.ItemCountUpdateAll();
-        Data_Manager.Instance.m_TopInfo_Stage.ItemCountUpdateAll();
         m_ClassicGoldBoxBtn.interactable = MainSceneScript.mode == GameMode.Classic;
         m_Tutorial.SetActive(MainSceneScript.mode == GameMode.Stage && MainSceneScript.stageNum == 0
             && PlayerPrefs.GetInt("TUTORIAL", 0) == 0);

@@ -192,6 +192,7 @@ public class Data_Manager : MonoBehaviour
 
         m_TopInfo_Classic.gameObject.SetActive(MainSceneScript.mode == GameMode.Classic);
         m_TopInfo_Stage.gameObject.SetActive(MainSceneScript.mode == GameMode.Stage);
+        (MainSceneScript.mode == GameMode.Classic ? m_TopInfo_Classic : m_TopInfo_Stage).Init();
     }
 
     /// <summary>

@@ -364,8 +364,8 @@ public class Simulator
 
     /// <summary>
     /// The block made by cell moving into next: score, block made, block target, a vine freed, a
-    /// leaf peeled; both sources' fruit is taken and time bomb defused (a bomb goes off in
-    /// AfterMerge).
+    /// leaf peeled. It keeps only the peeled leaves: the sources' fruit is taken, a time bomb
+    /// defused, reverse lost (a bomb goes off in AfterMerge).
     /// </summary>
     SimCell Merge(SimCell cell, SimCell next)
     {

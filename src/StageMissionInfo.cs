@@ -5,8 +5,9 @@ using TMPro;
 /// <summary>
 /// The stage's moves left and mission boxes: the single mission (flag, score, fruit, tile, bush)
 /// first, then one box per block target.
-/// Scene: inside the stage TopInfo, under MainSceneScript.gameSceneUI, which starts inactive: its
-/// activation at the end of OnStagePlay (after Game_Manager.Init made the Simulator) runs Init.
+/// Scene: inside the stage TopInfo (starts inactive; Data_Manager.Init shows it in stage mode) under
+/// MainSceneScript.gameSceneUI (starts inactive): gameSceneUI's activation at the end of OnStagePlay,
+/// after Game_Manager.Init made the Simulator, runs Init through OnEnable.
 /// moveBoxAnimator (triggers warn, normal); m_MoveLabel (TextMeshProUGUI); m_BoxPrefab (a
 /// StageMissionBox prefab); m_BoxRoot (parent of the boxes); m_BoxSpacing (local distance between
 /// boxes); m_MissionIcons = Sprite[10] by MapMissionType.

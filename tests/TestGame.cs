@@ -17,7 +17,7 @@ public sealed class TestGame : IDisposable
     public TestGame(Action<PlayerData> save = null)
     {
         UnityEngine.Random.InitState(7);
-        Application.persistentDataPath = Directory.CreateTempSubdirectory("game").FullName;
+        Application.persistentDataPath = NewDataFolder();
         PlayerData.instance = null;
         if (save != null)
         {
@@ -25,6 +25,19 @@ public sealed class TestGame : IDisposable
             PlayerData.instance.Save();
         }
         Console.SetOut(output);
+        GameHost.Boot();
+    }
+
+    public static string NewDataFolder()
+    {
+        return Directory.CreateTempSubdirectory("game").FullName;
+    }
+
+    /// <summary>
+    /// Quits and starts the game again on the same saves.
+    /// </summary>
+    public void Restart()
+    {
         GameHost.Boot();
     }
 
