@@ -45,7 +45,22 @@ public static class GameHost
         EngineLoop.Run(SettleTime);
     }
 
+    /// <summary>
+    /// Runs one command; an exception in the game's code is logged and play goes on, as in Unity.
+    /// </summary>
     public static void Command(string line)
+    {
+        try
+        {
+            Execute(line);
+        }
+        catch (Exception e)
+        {
+            Debug.LogError(e.InnerException ?? e);
+        }
+    }
+
+    static void Execute(string line)
     {
         var parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (parts.Length == 0)
@@ -56,7 +71,8 @@ public static class GameHost
                 Swipe(parts[1]);
                 break;
             case "click":
-                Click(Find(parts[1], true));
+                // The rest of the line, so a row name with spaces ("Cell 0 to 3/stage1") may be quoted.
+                Click(Find(line.Trim().Substring(5).Trim().Trim('"'), true));
                 break;
             case "call":
                 Call(parts[1], parts.Skip(2).ToArray());
@@ -156,9 +172,10 @@ public static class GameHost
         var component = GameObject.s_All.Where(go => go.activeInHierarchy)
             .SelectMany(go => go.GetComponents<Component>())
             .First(c => c.GetType().Name == names[0]);
-        var method = component.GetType().GetMethods().First(m => m.Name == names[1] && m.GetParameters().Length == args.Length);
-        var values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum
-            ? Enum.Parse(p.ParameterType, args[i])
+        var method = component.GetType().GetMethods().First(m => m.Name == names[1] && m.GetParameters().Length >= args.Length
+            && m.GetParameters().Count(p => !p.IsOptional) <= args.Length);
+        var values = method.GetParameters().Select((p, i) => i >= args.Length ? p.DefaultValue
+            : p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i])
             : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
         method.Invoke(component, values);
     }

@@ -102,13 +102,14 @@ public static class MainScene
             Button("item" + i, gameUI, () => buttons.Button_Item(item));
         }
         buttons.m_ClassicGoldBoxBtn = Button("goldBoxButton", gameUI, null);
-        Button("pauseButton", gameUI, () => buttons.PopupOpen(buttons.m_PausePopup));
+        Button("pauseButton", gameUI, () => buttons.PopupOpen(buttons.m_PausePopup)).onClick.AddListener(() => sound.SetLowPass(true));
         buttons.m_Tutorial = Node("tutorial", gameUI).gameObject;
         buttons.m_Tutorial.AddComponent<UITutorial>().touchManager = touch;
 
-        // Sound: the 12 beat layers are the manager's first children.
+        // Sound: the 12 beat layers are the manager's first children, held in its list as the
+        // scene serializes it (a direct stage start after a reload plays them without Init).
         for (int i = 0; i < 12; i++)
-            Add<AudioSource>("beat" + (2 << i), sound.transform);
+            sound.m_AudioList.Add(Add<AudioSource>("beat" + (2 << i), sound.transform));
         sound.Original = Clips("Original", 12, 0);
         foreach (var set in new[] { "A", "B", "C", "D", "E", "F", "G", "H", "I", "J" })
             typeof(Sound_Manager).GetField("Set" + set).SetValue(sound, Clips("Set" + set, 12, 0));
@@ -153,7 +154,8 @@ public static class MainScene
 
         var pause = Popup<PopupClose>("pause_popup");
         buttons.m_PausePopup = pause.gameObject;
-        Button("resume", pause.transform, pause.Close);
+        Button("resume", pause.transform, pause.Close).onClick.AddListener(() => sound.SetLowPass(false));
+        pause.GetComponent<PopupHelper>().closeEvent.AddListener(() => sound.SetLowPass(false));
         Button("mainMenu", pause.transform, () => buttons.Button_MainMenu());
 
         var chance = Popup<ChancePopup>("chance_popup");
@@ -220,6 +222,8 @@ public static class MainScene
         stats.m_DescScript = Popup<AnimalPopup>("animal_popup");
 
         var classic = Popup<ClassicModeSelectPopup>("classic_popup");
+        // On the stage list's content, so it hides with it when a game starts.
+        classic.transform.SetParent(((MainSceneScript)managers[typeof(MainSceneScript)]).stageContents.transform, false);
         foreach (var size in new[] { "4x4", "5x5", "6x6" })
         {
             var button = Button("btn" + size, classic.transform, null);
@@ -242,6 +246,8 @@ public static class MainScene
         preview.collectionDesc = collection.missionData[0].key;
         Button("preview", preview.transform, preview.ButtonPreview);
         Button("close", preview.transform, preview.Close);
+        // The back key closes the music popups as their close buttons do, restoring the music.
+        preview.GetComponent<PopupHelper>().closeEvent.AddListener(preview.Close);
 
         data.dailyMissionCompletePopup = Add<DailyMissionCompletePopup>("daily_mission_popup", canvas);
         data.dailyMissionCompletePopup.m_MissionManager = missions;
@@ -263,21 +269,29 @@ public static class MainScene
         beat.m_Button_Purchase = Button("purchase", beat.transform, beat.Button_Purchase).gameObject;
         beat.m_Button_Get = Button("get", beat.transform, beat.Button_Get).gameObject;
         Button("close", beat.transform, beat.CloseButton);
+        beat.GetComponent<PopupHelper>().closeEvent.AddListener(beat.CloseButton);
         beat.scrollView = Node("scrollView", beat.transform).gameObject;
         var beatScroll = beat.scrollView.AddComponent<BeatSelectScrollManager>();
         beatScroll.scroller = Scroller("scroller", beat.scrollView.transform, 720);
         beatScroll.albumImages = Sprites("album", 5);
         beatScroll.prefab = Prefab("albumCell").AddComponent<BoxMusicCellView>();
         Fill(beatScroll.prefab);
+        // Hidden until ScrollInit shows it (CloseButton hides it again), so its Awake hands the
+        // scroller its delegate before ScrollReset.
+        beat.scrollView.SetActive(false);
         foreach (var piece in new[] { "MUSIC_02_PIECE", "MUSIC_03_PIECE", "MUSIC_06_PIECE" })
             Add<MusicPeiceCounter>(piece, beat.transform).musicID = piece;
 
         var shop = Popup<UIMusicShop>("music_shop");
         shop.scroll = Add<ScrollRect>("scroll", shop.transform);
-        shop.musicShopList = new MusicShopData[11];
+        shop.scroll.GetComponent<RectTransform>().sizeDelta = new Vector2(720, 800);
+        shop.scroll.content = Node("content", shop.scroll.transform).GetComponent<RectTransform>();
+        // One row a set with clips and a title (SetA to SetJ).
+        shop.scroll.content.sizeDelta = new Vector2(720, 159 * 10);
+        shop.musicShopList = new MusicShopData[10];
         for (int i = 0; i < shop.musicShopList.Length; i++)
         {
-            var row = Node("music" + i, shop.scroll.transform);
+            var row = Node("music" + i, shop.scroll.content);
             row.localPosition = new Vector3(0, -159 * i, 0);
             shop.musicShopList[i] = new MusicShopData
             {
@@ -293,6 +307,7 @@ public static class MainScene
         shop.m_Button_Purchase = Button("purchase", shop.transform, shop.Button_Purchase).gameObject;
         shop.m_Button_Get = Button("get", shop.transform, shop.Button_Get).gameObject;
         Button("close", shop.transform, shop.CloseButton);
+        shop.GetComponent<PopupHelper>().closeEvent.AddListener(shop.CloseButton);
     }
 
     // ---- helpers
@@ -331,8 +346,10 @@ public static class MainScene
         var popup = Add<T>(name, canvas);
         popup.gameObject.AddComponent<PopupHelper>();
         popup.gameObject.AddComponent<Animator>();
-        var closer = popup.gameObject.AddComponent<PopupClose>();
+        // One closer (the pause popup is its own) that hides the popup, not a child Fill would make.
+        var closer = popup.GetComponent<PopupClose>() ?? popup.gameObject.AddComponent<PopupClose>();
         closer.animator = popup.GetComponent<Animator>();
+        closer.popup = popup.gameObject;
         return popup;
     }
 
@@ -374,6 +391,9 @@ public static class MainScene
             item.stars = Sprites("star", 4);
             item.missionIcon = Sprites("missionIcon", 10);
             Fill(item);
+            // Only the icon takes taps: a locked stage (icon raycastTarget off) refuses them.
+            foreach (var graphic in item.GetComponentsInChildren<Graphic>(true))
+                graphic.raycastTarget = graphic.name == "icon";
         }
         Fill(row);
         return row;

@@ -34,5 +34,6 @@ public class AdsFreePopup : MonoBehaviour
     public void PurchaseRemoveAds()
     {
         Data_Manager.Instance.Play_SFX(SFX.BUTTON_SOUND);
+        InApp_Manager.Instance.BuyProductID(INAPPITEM.REMOVE_ADS);
     }
 }

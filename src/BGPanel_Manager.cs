@@ -56,6 +56,9 @@ public class BGPanel_Manager : MonoBehaviour
                 BGPanel cell = Instantiate(m_BGPrefab, transform);
                 cell.transform.localPosition = new Vector3((x - (sizeX - 1) * 0.5f) * step, ((sizeY - 1) * 0.5f - y) * step, 0);
                 cell.transform.localScale = Vector3.one * cellScale;
+                cell.name = "bg" + x + "_" + y;
+                cell.x = x;
+                cell.y = y;
                 m_BG_List[x, y] = cell;
             }
         }

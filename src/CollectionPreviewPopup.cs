@@ -26,7 +26,7 @@ public class CollectionPreviewPopup : MonoBehaviour
     {
         playPreview = false;
         title.text =
-            Data_Manager.Instance.m_Sound_Manager.GetAlbumTitle(collectionData.musicIdx) + "\n" + collectionDesc;
+            Data_Manager.Instance.m_Sound_Manager.GetAlbumTitle(collectionData.musicIdx - 1) + "\n" + collectionDesc;
 
         // animals and collectionData.collectionData each need at least 12 entries.
         for (var i = 0; i < 12; i++)

@@ -188,7 +188,9 @@ public class Data_Manager : MonoBehaviour
 
         if (MainSceneScript.mode == GameMode.Stage)
             m_Current_Sound_Set = (SOUND_SET)m_StageData.musicNumber;
-        m_Sound_Manager.RestartSoundCheck();
+        else
+            m_Current_Sound_Set = (SOUND_SET)PlayerPrefs.GetInt("SELECTED_BEAT", 0);
+        m_Sound_Manager.Init();
 
         m_TopInfo_Classic.gameObject.SetActive(MainSceneScript.mode == GameMode.Classic);
         m_TopInfo_Stage.gameObject.SetActive(MainSceneScript.mode == GameMode.Stage);
@@ -266,12 +268,13 @@ public class Data_Manager : MonoBehaviour
     }
 
     /// <summary>
-    /// No move is left. A classic game records its score first; either mode then offers the
-    /// continue popup.
+    /// No move is left. A classic game records its score first (the last move's points, still
+    /// queued for the redraw, counted now); either mode then offers the continue popup.
     /// </summary>
     public void GameOver()
     {
         isGameOver = true;
+        ActionSet.RunDirectAction();
         if (MainSceneScript.mode == GameMode.Classic)
         {
             if (m_Score > PlayerPrefs.GetInt("HighScore", 0))

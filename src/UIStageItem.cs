@@ -158,7 +158,7 @@ public class UIStageItem : MonoBehaviour , IPointerDownHandler, IPointerUpHandle
         } else if (starNum >= 2) {
             starView.sprite = stars[1];
         } else if (starNum >= 1)
-            starView.sprite = stars[1];
+            starView.sprite = stars[0];
         else
             starView.sprite = stars[3];
     }
