@@ -82,7 +82,11 @@ public static class MainScene
         data.m_TopInfo_Classic = Add<TopInfo>("topInfoClassic", main.gameSceneUI.transform);
         data.m_TopInfo_Stage = Add<TopInfo>("topInfoStage", main.gameSceneUI.transform);
         foreach (var top in new[] { data.m_TopInfo_Classic, data.m_TopInfo_Stage })
+        {
             top.m_ItemCountLabels = Array<TextMeshProUGUI>("itemCount", 5, top.transform).ToArray();
+            top.m_ScoreAddJumpingAnim = Add<Animator>("scoreJump", top.transform);
+            top.m_ScoreAddJumpingAnim.gameObject.AddComponent<ScoreJumpAnim>();
+        }
         var stageMission = data.m_TopInfo_Stage.stageMissionInfo = Add<StageMissionInfo>("stageMissionInfo", data.m_TopInfo_Stage.transform);
         var box = Prefab("missionBox").AddComponent<StageMissionBox>();
         Fill(box);

@@ -58,4 +58,13 @@ public class SmallPartsTests
         Assert.Equal("n13", Sprite_Manager.Instance.Get_Number(10002).name);
         Assert.Equal("n0", Sprite_Manager.Instance.Get_Number(3).name);
     }
+
+    [Fact]
+    public void ScoreJumpAnimsEventEndsTheCurrentModesScoreJump()
+    {
+        using var game = new TestGame();
+        game.Run("call MainSceneScript.OnSelectClassicMode 1", "swipe left", "call ScoreJumpAnim.AnimEnd");
+
+        Assert.False(Data_Manager.Instance.m_TopInfo_Classic.m_ScoreAddJumpingAnim.gameObject.activeSelf);
+    }
 }
