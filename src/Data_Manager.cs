@@ -161,7 +161,6 @@ public class Data_Manager : MonoBehaviour
         state = MENU_STATE.NONE;
         isGameOver = false;
         isResultEnd = false;
-        cannotMove = false;
         isBlokingAction = false;
         m_Score = 0;
         m_Continue_Count = 0;

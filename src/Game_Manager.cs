@@ -328,8 +328,10 @@ public class Game_Manager : MonoBehaviour
 		ActionSet.RunDirectAction();
 		// Queued actions and the collection check run only after one full slide duration, once the
 		// animations have finished.
+		Data_Manager.Instance.isBlokingAction = true;
 		LeanTween.delayedCall(gameObject, speed, () =>
 		{
+			Data_Manager.Instance.isBlokingAction = false;
 			ActionSet.RunAllAction();
 
 

@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
-/// On every popup: keeps the stack of open popups so the back key closes the top one.
+/// On every popup: keeps the stack of open popups so the back key closes the top one, and stops
+/// board swipes while one is open.
 /// </summary>
 public class PopupHelper : MonoBehaviour
 {
@@ -19,12 +20,14 @@ public class PopupHelper : MonoBehaviour
     {
         popupStack.Add(this);
         openPopupCount++;
+        Data_Manager.Instance.cannotMove = true;
     }
 
     void OnDisable()
     {
         popupStack.Remove(this);
         openPopupCount--;
+        Data_Manager.Instance.cannotMove = popupStack.Count > 0;
     }
 
     /// <summary>

@@ -597,6 +597,17 @@ public class Simulator
     }
 
     /// <summary>
+    /// An item that leaves no block that can move gets a new block, as a move does, so play goes
+    /// on (an empty board is not full).
+    /// </summary>
+    void AfterItem()
+    {
+        if (!tileMoveAvailable())
+            Spawn();
+        UpdateState();
+    }
+
+    /// <summary>
     /// Shuffle item: the free blocks swap places at random.
     /// </summary>
     public void ItemShuffle()
@@ -621,7 +632,7 @@ public class Simulator
             grid[cells[k]] = blocks[k];
             blocks[k].position = new IntVector(cells[k] % mapSizeX, cells[k] / mapSizeX);
         }
-        UpdateState();
+        AfterItem();
     }
 
     /// <summary>
@@ -634,7 +645,7 @@ public class Simulator
             if (grid[i] != null && grid[i].blockType == BlockType.Normal && grid[i].uid == number * 2)
                 Remove(i);
         }
-        UpdateState();
+        AfterItem();
     }
 
     /// <summary>
@@ -648,7 +659,7 @@ public class Simulator
             return false;
         Act(ActionType.BOMB, x, y, 0);
         Remove(i);
-        UpdateState();
+        AfterItem();
         return true;
     }
 
@@ -659,6 +670,6 @@ public class Simulator
     {
         MoveReset();
         TakeFlag(GetArray(x, y));
-        UpdateState();
+        AfterItem();
     }
 }

@@ -117,7 +117,7 @@ public class MusicTests
     public void AClassicBoardOfTwoFourAndEightClearsTheFirstCollection()
     {
         using var game = new TestGame();
-        game.Run("call MainSceneScript.OnSelectClassicMode 1");
+        game.Run("click get", "call MainSceneScript.OnSelectClassicMode 1");
         for (int i = 0; i < 40 && !PlayerData.instance.CheckCollectionStatus(1, "C1_1"); i++)
             game.Run(i % 2 == 0 ? "swipe left" : "swipe down");
         Assert.Equal("Set A collection: boards that play the farm beat", Data_Manager.Instance.m_CollectionGetPopup.txtDescription.text);
