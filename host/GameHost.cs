@@ -21,7 +21,15 @@ public static class GameHost
     /// </summary>
     public const float SettleTime = 2f;
 
+    /// <summary>
+    /// Set by the quit command or by the game's Application.Quit; the start then ends.
+    /// </summary>
     public static bool quit;
+
+    static GameHost()
+    {
+        Application.quitting += () => quit = true;
+    }
 
     /// <summary>
     /// Starts the game as a launch does: the statics a new process would have, then the main scene.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using EnhancedUI.EnhancedScroller;
 using TMPro;
+using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.Events;
@@ -84,8 +85,10 @@ public static class MainScene
         foreach (var top in new[] { data.m_TopInfo_Classic, data.m_TopInfo_Stage })
         {
             top.m_ItemCountLabels = Array<TextMeshProUGUI>("itemCount", 5, top.transform).ToArray();
-            top.m_ScoreAddJumpingAnim = Add<Animator>("scoreJump", top.transform);
-            top.m_ScoreAddJumpingAnim.gameObject.AddComponent<ScoreJumpAnim>();
+            // The clips' end events call ScoreJumpAnim; the jump object shows only while it plays.
+            top.m_ScoreLabel = Add<TextMeshProUGUI>("m_ScoreLabel", top.transform);
+            top.m_ScoreAddZoomAnim = EndEvent(top.m_ScoreLabel.gameObject.AddComponent<Animator>(), "zoom", "ZoomAnimEnd");
+            top.m_ScoreAddJumpingAnim = EndEvent(Add<Animator>("scoreJump", top.transform), "jump", "AnimEnd");
         }
         var stageMission = data.m_TopInfo_Stage.stageMissionInfo = Add<StageMissionInfo>("stageMissionInfo", data.m_TopInfo_Stage.transform);
         var box = Prefab("missionBox").AddComponent<StageMissionBox>();
@@ -138,6 +141,9 @@ public static class MainScene
         // Only the stage top info has missions.
         UnityEngine.Object.Destroy(data.m_TopInfo_Classic.stageMissionInfo.gameObject);
         data.m_TopInfo_Classic.stageMissionInfo = null;
+        data.m_TopInfo_Classic.m_ScoreAddJumpingAnim.gameObject.SetActive(false);
+        data.m_TopInfo_Stage.m_ScoreAddJumpingAnim.gameObject.SetActive(false);
+        missions.m_MissionMark.SetActive(false);
         foreach (var popup in canvas.GetComponentsInChildren<PopupHelper>(true))
             popup.gameObject.SetActive(false);
         data.m_ClassicModeClearPopup.gameObject.SetActive(false);
@@ -152,9 +158,10 @@ public static class MainScene
 
     static void BuildPopups(Data_Manager data, Button_Manager buttons, Touch_Manager touch, Sound_Manager sound, UIHardMode hardMode, Mission_Manager missions)
     {
-        touch.m_ExitPopup = Basic("exit_popup").gameObject;
-        hardMode.hardModeOpenPopup = Basic("hardmode_popup").gameObject;
-        Basic("basic_popup");
+        var exit = Basic("exit_popup", false);
+        touch.m_ExitPopup = exit.gameObject;
+        exit.btnYes.onClick.AddListener(Application.Quit);
+        hardMode.hardModeOpenPopup = Basic("hardmode_popup", true).gameObject;
 
         var pause = Popup<PopupClose>("pause_popup");
         buttons.m_PausePopup = pause.gameObject;
@@ -221,6 +228,8 @@ public static class MainScene
 
         var stats = Popup<StatsPopup>("stats_popup");
         stats.CellObjects = Array<UICharacter>("cell", 12, stats.transform).ToArray();
+        for (int i = 0; i < 12; i++)
+            stats.CellObjects[i].defaultNum = 2 << i;
         stats.CellCountObjects = Array<Transform>("cellCount", 12, stats.transform).ConvertAll(t => t.gameObject).ToArray();
         stats.CellCountTexts = Array<TextMeshProUGUI>("cellCountText", 12, stats.transform).ToArray();
         stats.m_DescScript = Popup<AnimalPopup>("animal_popup");
@@ -247,7 +256,7 @@ public static class MainScene
         preview.animals = Array<Transform>("animal", 12, preview.transform).ConvertAll(t => t.gameObject).ToArray();
         var collection = JsonUtility.FromJson<GameData>(Resources.Load<TextAsset>("gamedata").text).musicCollectionDataSet[0];
         preview.collectionData = collection.missionData[0];
-        preview.collectionDesc = collection.missionData[0].key;
+        preview.collectionDesc = Lean.Localization.LeanLocalization.GetTranslationText(collection.missionData[0].languageKey);
         Button("preview", preview.transform, preview.ButtonPreview);
         Button("close", preview.transform, preview.Close);
         // The back key closes the music popups as their close buttons do, restoring the music.
@@ -357,11 +366,30 @@ public static class MainScene
         return popup;
     }
 
-    static BasicPopup Basic(string name)
+    /// <summary>
+    /// A basic popup that shows Accept and No, or Yes and No, when the scene opens it.
+    /// </summary>
+    static BasicPopup Basic(string name, bool accept)
     {
         var basic = Popup<BasicPopup>(name);
         basic.popupCloser = basic.GetComponent<PopupClose>();
+        basic.btnAccept = Button("btnAccept", basic.transform, null);
+        basic.btnYes = Button("btnYes", basic.transform, null);
+        basic.btnAccept.gameObject.SetActive(accept);
+        basic.btnYes.gameObject.SetActive(!accept);
         return basic;
+    }
+
+    /// <summary>
+    /// The animator's clip for state calls function on the animator's object (a ScoreJumpAnim) as
+    /// it ends.
+    /// </summary>
+    static Animator EndEvent(Animator animator, string state, string function)
+    {
+        animator.gameObject.AddComponent<ScoreJumpAnim>();
+        animator.runtimeAnimatorController = new RuntimeAnimatorController { name = state };
+        animator.runtimeAnimatorController.endEvents[state] = function;
+        return animator;
     }
 
     static Button Button(string name, Transform parent, UnityAction onClick)
@@ -400,6 +428,7 @@ public static class MainScene
                 graphic.raycastTarget = graphic.name == "icon";
         }
         Fill(row);
+        UnityEventTools.AddPersistentListener(row.inHouseImage.gameObject.AddComponent<Button>().onClick, row.BannerClick);
         return row;
     }
 

@@ -102,7 +102,7 @@ public class MusicTests
             bgmData = new[] { 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, 0, 0 }
         });
         string shown = game.Run("open collection_preview", "click collection_preview/preview", "show");
-        Assert.Contains("title: Set A: Morning Farm\\nC1_1", shown);
+        Assert.Contains("title: Set A: Morning Farm\\nSet A collection: boards that play the farm beat", shown);
         Assert.Contains("sounds: beat2(SetA_0), beat4(SetA_1), beat8(SetA_2)\n", shown);
         shown = game.Run("click collection_preview/close", "show");
         Assert.DoesNotContain("collection_preview", shown);

@@ -60,11 +60,17 @@ public class SmallPartsTests
     }
 
     [Fact]
-    public void ScoreJumpAnimsEventEndsTheCurrentModesScoreJump()
+    public void TheScoreJumpShowsForAScoreAndHidesAfterItsAnimation()
     {
         using var game = new TestGame();
-        game.Run("call MainSceneScript.OnSelectClassicMode 1", "swipe left", "call ScoreJumpAnim.AnimEnd");
+        game.Run("click get", "call MainSceneScript.OnSelectClassicMode 1");
+        var top = Data_Manager.Instance.m_TopInfo_Classic;
+        Assert.False(top.m_ScoreAddJumpingAnim.gameObject.activeSelf);
 
-        Assert.False(Data_Manager.Instance.m_TopInfo_Classic.m_ScoreAddJumpingAnim.gameObject.activeSelf);
+        top.UpdateScore();
+        Assert.True(top.m_ScoreAddJumpingAnim.gameObject.activeSelf);
+        game.Run("wait 1");
+        Assert.False(top.m_ScoreAddJumpingAnim.gameObject.activeSelf);
+        Assert.True(top.m_ScoreLabel.gameObject.activeSelf);
     }
 }

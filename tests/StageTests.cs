@@ -41,7 +41,7 @@ public class StageTests
         game.Run("wait 0.2");
         Assert.NotEqual(pulse, Stage(2).iconBGColor.color);
 
-        Assert.Contains("OpenURL about:blank", game.Run("call UIStageItemView.BannerClick"));
+        Assert.Contains("OpenURL about:blank", game.Run("click \"Cell 0 to 3/inHouseImage\""));
 
         game.Run("click \"Cell 0 to 3/stage3\"");
         Assert.Equal(GameMode.StageSelect, MainSceneScript.mode);

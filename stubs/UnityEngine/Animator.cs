@@ -1,11 +1,13 @@
 // Stand-in for Unity's engine API: Animator (no clips: a trigger plays a state of its name briefly, then "End").
+using System.Collections.Generic;
 using System.Text;
 
 namespace UnityEngine
 {
     /// <summary>
     /// States without clips: SetTrigger(name) or Play(name) plays state "name" for StateLength
-    /// seconds of game time, then the animator rests in "End", which is also its first state.
+    /// seconds of game time, then the animator rests in "End", which is also its first state. A
+    /// state's end event in the controller is sent to the animator's object when the state ends.
     /// </summary>
     public sealed class Animator : Behaviour
     {
@@ -34,7 +36,11 @@ namespace UnityEngine
         {
             if (m_State == "End") return;
             m_Elapsed += Time.deltaTime;
-            if (m_Elapsed >= StateLength - 1e-5f) Play("End");
+            if (m_Elapsed < StateLength - 1e-5f) return;
+            string ended = m_State;
+            Play("End");
+            if (m_Controller != null && m_Controller.endEvents.TryGetValue(ended, out var function))
+                gameObject.SendMessage(function);
         }
 
         /// <summary>A deactivated animator starts over in its first state.</summary>
@@ -66,5 +72,9 @@ namespace UnityEngine
         public int fullPathHash => Animator.StringToHash("Base Layer." + m_Name);
     }
 
-    public class RuntimeAnimatorController : Object { }
+    public class RuntimeAnimatorController : Object
+    {
+        /// <summary>The clips' animation events at their ends: state name to the method called on the object.</summary>
+        public readonly Dictionary<string, string> endEvents = new Dictionary<string, string>();
+    }
 }

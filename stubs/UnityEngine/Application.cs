@@ -26,6 +26,10 @@ namespace UnityEngine
         public static string version => "1.0";
         public static int targetFrameRate { get; set; } = -1;
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
+
+        /// <summary>Raised by Quit; the start ends its run on it.</summary>
+        public static event Action quitting;
+        public static void Quit() => quitting?.Invoke();
     }
 
     /// <summary>Prints to standard output, one line a call; safe from any thread.</summary>
