@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// One saved My BGM slot with its play and stop buttons.
@@ -10,6 +11,14 @@ public class MyBGMSlot : MonoBehaviour
     public GameObject btnStop;
     public Action OnPlay;
     public Action OnStop;
+
+    void OnEnable()
+    {
+        // Play is offered only for a slot that holds music (PlayerData.Load's repair), so an empty
+        // slot cannot be played.
+        int slot = Array.IndexOf(GetComponentInParent<MyBGMSettingPopup>().slots, this);
+        btnPlay.GetComponent<Button>().interactable = PlayerData.instance.slots[slot]?.bgmData != null;
+    }
 
     public void Play()
     {

@@ -11,12 +11,10 @@ public class SoundTimer : MonoBehaviour
     public Image m_Fill;
 
     bool isRunning;
-    float startTime;
 
     public void StartTimer()
     {
         isRunning = true;
-        startTime = Time.time;
     }
 
     public void StopTImer()
@@ -30,8 +28,8 @@ public class SoundTimer : MonoBehaviour
         if (!isRunning)
             return;
 
-        // Sound_Manager restarts the loops every GetSoundTime seconds from StartTimer on.
+        // The fill follows Sound_Manager's timing source, which it restarts with every loop.
         float loopTime = Sound_Manager.GetSoundTime();
-        m_Fill.fillAmount = ((Time.time - startTime) % loopTime) / loopTime;
+        m_Fill.fillAmount = (Data_Manager.Instance.m_Sound_Manager.m_MuteSoundForTimer.time % loopTime) / loopTime;
     }
 }

@@ -80,7 +80,11 @@ public class MusicTests
             musicSet = 2,
             bgmData = new[] { 1, 1, 0, 1, 0, 0, 0, 0, 0, 0, 0, 0 }
         });
-        string shown = game.Run("open mybgm_popup", "click slot1/play", "show");
+        string shown = game.Run("open mybgm_popup", "click slot0/play", "show");
+        Assert.Contains("sounds: m_MainBGM(MainBGM)\n", shown);
+        Assert.DoesNotContain("Error", shown);
+
+        shown = game.Run("click slot1/play", "show");
         Assert.Contains("sounds: beat2(SetC_0), beat4(SetC_1), beat16(SetC_3)\n", shown);
         Assert.False(Shown("slot1", "play"));
 
@@ -91,6 +95,24 @@ public class MusicTests
         shown = game.Run("open mybgm_popup", "click slot1/stop", "show");
         Assert.Contains("sounds: m_MainBGM(MainBGM)\n", shown);
         Assert.Equal(-1, PlayerData.instance.selectedBgm);
+    }
+
+    [Fact]
+    public void TheBeatTimerStartsEachLoopAtZeroAfterThePickerClosedDuringPlay()
+    {
+        using var game = new TestGame();
+        game.Run("click get", "call MainSceneScript.OnSelectClassicMode 1", "wait 3", "open beat_popup", "click beat_popup/close");
+        var sound = Data_Manager.Instance.m_Sound_Manager;
+        float played = sound.m_MuteSoundForTimer.time;
+        for (int i = 0; i < 600 && sound.m_MuteSoundForTimer.time >= played; i++)
+        {
+            played = sound.m_MuteSoundForTimer.time;
+            EngineLoop.Step();
+        }
+        Assert.True(sound.m_MuteSoundForTimer.time < played);
+        // The loop restarted after this frame's Update; the next frame draws its start.
+        EngineLoop.Step();
+        Assert.InRange(sound.m_SoundTimer.m_Fill.fillAmount, 0f, 0.01f);
     }
 
     [Fact]

@@ -9,7 +9,7 @@ namespace UnityEngine
             new AudioClip { name = name, length = (float)lengthSamples / frequency };
     }
 
-    /// <summary>A playing non-looping source stops after its clip's length (clips of length 0 play until stopped).</summary>
+    /// <summary>A playing non-looping source stops after its clip's length (clips of length 0 play until stopped); time is the seconds played since Play.</summary>
     public sealed class AudioSource : Behaviour
     {
         [SerializeField] AudioClip m_Clip;
@@ -22,6 +22,7 @@ namespace UnityEngine
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
         public bool loop { get => m_Loop; set => m_Loop = value; }
         public bool isPlaying => m_Playing || m_OneShotLeft > 0f;
+        public float time => m_Time;
 
         public void Play()
         {
@@ -45,9 +46,9 @@ namespace UnityEngine
         internal override void EngineTick()
         {
             m_OneShotLeft -= Time.deltaTime;
-            if (!m_Playing || m_Clip == null || m_Clip.length <= 0f) return;
+            if (!m_Playing) return;
             m_Time += Time.deltaTime;
-            if (m_Time < m_Clip.length) return;
+            if (m_Clip == null || m_Clip.length <= 0f || m_Time < m_Clip.length) return;
             if (m_Loop) m_Time %= m_Clip.length;
             else Stop();
         }

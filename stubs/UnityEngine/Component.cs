@@ -15,6 +15,14 @@ namespace UnityEngine
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
+
+        /// <summary>The first T on this object or up through its parents.</summary>
+        public T GetComponentInParent<T>()
+        {
+            for (var t = transform; t != null; t = t.parent)
+                if (t.GetComponent<T>() is T found) return found;
+            return default;
+        }
         public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
 
         /// <summary>OnDisable, OnDestroy, then gone.</summary>
