@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine API: UnityEngine.Object (Unity's null rules, Instantiate, Destroy, Find).
+// Stand-in for Unity's engine API: UnityEngine.Object (Unity's null rules, Instantiate, Destroy).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,18 +42,6 @@ namespace UnityEngine
             var t = go?.transform;
             while (t?.parent != null) t = t.parent;
             if (t != null) t.gameObject.m_DontDestroy = true;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var list = new List<T>();
-            foreach (var go in GameObject.s_All.ToArray())
-            {
-                if (!go.activeInHierarchy) continue;
-                if (go is T g) list.Add(g);
-                foreach (var c in go.m_Components) if (c is T t) list.Add(t);
-            }
-            return list.ToArray();
         }
 
         // ---- Instantiate: a deep copy of the hierarchy, serialized fields copied, references into it remapped.
