@@ -161,7 +161,10 @@ public static class MainScene
         var exit = Basic("exit_popup", false);
         touch.m_ExitPopup = exit.gameObject;
         exit.btnYes.onClick.AddListener(Application.Quit);
-        hardMode.hardModeOpenPopup = Basic("hardmode_popup", true).gameObject;
+        var hard = Basic("hardmode_popup", true);
+        hardMode.hardModeOpenPopup = hard.gameObject;
+        // ResultStagePopup sets OnNo in place of BasicPopup's Close; the scene's No closes the popup too.
+        hard.btnNo = Button("btnNo", hard.transform, hard.popupCloser.Close);
 
         var pause = Popup<PopupClose>("pause_popup");
         buttons.m_PausePopup = pause.gameObject;

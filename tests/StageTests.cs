@@ -164,4 +164,24 @@ public class StageTests
         Assert.Equal(GameMode.StageSelect, MainSceneScript.mode);
         Assert.Equal(0, PlayerData.instance.lastHOpenLevel);
     }
+
+    [Fact]
+    public void NoClosesTheHardModePopupAndTheResultsRetryStartsTheStageAgain()
+    {
+        using var game = new TestGame(Starred(Enumerable.Range(0, 99).Select(i => (i, 1)).ToArray()));
+        game.Run("click \"Cell 96 to 99/stage3\"");
+        int moves = Data_Manager.Instance.m_Game_Manager.GetLeftMove();
+        game.Run("swipe left", "swipe down", "call Game_Manager.GameClear", "click menu");
+        Assert.Contains("popups: hardmode_popup, result_popup", game.Run("show"));
+
+        string shown = game.Run("click hardmode_popup/btnNo", "show");
+        Assert.DoesNotContain("hardmode_popup", shown);
+        Assert.Contains("popups: result_popup", shown);
+        shown = game.Run("click retry", "show");
+        Assert.DoesNotContain("result_popup", shown);
+        Assert.Equal(GameMode.Stage, MainSceneScript.mode);
+        Assert.Equal(99, MainSceneScript.stageNum);
+        Assert.Equal(moves, Data_Manager.Instance.m_Game_Manager.GetLeftMove());
+        Assert.False(PlayerData.instance.isHardMode);
+    }
 }
