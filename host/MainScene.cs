@@ -161,10 +161,7 @@ public static class MainScene
         var exit = Basic("exit_popup", false);
         touch.m_ExitPopup = exit.gameObject;
         exit.btnYes.onClick.AddListener(Application.Quit);
-        var hard = Basic("hardmode_popup", true);
-        hardMode.hardModeOpenPopup = hard.gameObject;
-        // ResultStagePopup sets OnNo in place of BasicPopup's Close; the scene's No closes the popup too.
-        hard.btnNo = Button("btnNo", hard.transform, hard.popupCloser.Close);
+        hardMode.hardModeOpenPopup = Basic("hardmode_popup", true).gameObject;
 
         var pause = Popup<PopupClose>("pause_popup");
         buttons.m_PausePopup = pause.gameObject;
@@ -370,7 +367,8 @@ public static class MainScene
     }
 
     /// <summary>
-    /// A basic popup that shows Accept and No, or Yes and No, when the scene opens it.
+    /// A basic popup that shows Accept and No, or Yes and No, when the scene opens it. No also
+    /// closes it, as a set OnNo (ResultStagePopup's) runs in place of BasicPopup's Close.
     /// </summary>
     static BasicPopup Basic(string name, bool accept)
     {
@@ -378,6 +376,7 @@ public static class MainScene
         basic.popupCloser = basic.GetComponent<PopupClose>();
         basic.btnAccept = Button("btnAccept", basic.transform, null);
         basic.btnYes = Button("btnYes", basic.transform, null);
+        basic.btnNo = Button("btnNo", basic.transform, basic.popupCloser.Close);
         basic.btnAccept.gameObject.SetActive(accept);
         basic.btnYes.gameObject.SetActive(!accept);
         return basic;
