@@ -298,6 +298,7 @@ public static class MainScene
         var shop = Popup<UIMusicShop>("music_shop");
         shop.scroll = Add<ScrollRect>("scroll", shop.transform);
         shop.scroll.GetComponent<RectTransform>().sizeDelta = new Vector2(720, 800);
+        shop.scroll.viewport = shop.scroll.GetComponent<RectTransform>();
         shop.scroll.content = Node("content", shop.scroll.transform).GetComponent<RectTransform>();
         // One row a set with clips and a title (SetA to SetJ).
         shop.scroll.content.sizeDelta = new Vector2(720, 159 * 10);

@@ -49,16 +49,16 @@ public class GoldBoxKeyPopup : MonoBehaviour
 
         btnAdDouble.interactable = false;
 
-        // The reward callback may come from off the main thread, so the UI work is queued back
-        // onto it; the coin doubling itself runs at once.
+        // The reward callback may come from off the main thread, so the UI work and the coin
+        // doubling are queued back onto it.
         Ads_Manager.Instance().OnRewardVideoSucess = () => {
+            Loom.QueueOnMainThread(() =>
+            {
 			btnAdDouble.interactable = false;
 
             int bonus = getCoin;
             getCoin *= 2;
 
-            Loom.QueueOnMainThread(() =>
-            {
                 LeanTween.delayedCall(0.5f, () =>
                 {
                     // The popup may close during the 0.5 second delay, and the effect is skipped

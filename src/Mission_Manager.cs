@@ -179,6 +179,21 @@ public class Mission_Manager : MonoBehaviour
     {
         DataPath = Application.persistentDataPath;
 
+        //1단계 데이터 리스트 클래스생성
+
+        MissionDataList = new MissionDataFileList();
+        MissionDataList.m_MissionData_List = new List<MissionDataFile>();
+        MissionDataList.rewardAllClear = this.isRewardAllClear;
+        //2단계 리스트에 저장
+
+
+        var missionDataListCount = m_CurrentMission.Count;
+        for (int i = 0; i < missionDataListCount; i++)
+        {
+            MissionDataList.m_MissionData_List.Add(m_CurrentMission[i]);
+        }
+        MissionDataList.ClearMissionCount = this.ClearMissionCount;
+
         System.Action blockSaveToFile = () =>
         {    
             try
@@ -193,21 +208,6 @@ public class Mission_Manager : MonoBehaviour
                 string FileName = @"\MS.bin";
                 string DestPath = DataPath + FileName;
 
-
-                //1단계 데이터 리스트 클래스생성
-
-                MissionDataList = new MissionDataFileList();
-                MissionDataList.m_MissionData_List = new List<MissionDataFile>();
-                MissionDataList.rewardAllClear = this.isRewardAllClear;
-                //2단계 리스트에 저장
-
-
-                var missionDataListCount = m_CurrentMission.Count;
-                for (int i = 0; i < missionDataListCount; i++)
-                {
-                    MissionDataList.m_MissionData_List.Add(m_CurrentMission[i]);
-                }
-                MissionDataList.ClearMissionCount = this.ClearMissionCount;
 
                 // 3단계 파일스트림 생성
                 FileStream MissionStream = new FileStream(DestPath, FileMode.Create);
@@ -225,8 +225,8 @@ public class Mission_Manager : MonoBehaviour
             }
         };
 
-        // The save runs off the main thread, so Application.persistentDataPath is read above,
-        // before the lambda, where Unity allows the call.
+        // The save runs off the main thread, so Application.persistentDataPath is read and the
+        // list is copied above, before the lambda, where the main thread changes neither meanwhile.
         Loom.RunAsync(blockSaveToFile);       
     }
 
@@ -263,8 +263,8 @@ public class Mission_Manager : MonoBehaviour
             {
                 fs.Close();
             }
-            // A missing or unreadable file starts a new set; MissionDataList can still be the
-            // object from the last save or null, and the block below then copies back its list.
+            // A missing or unreadable file starts a new set; SaveToFile sets MissionDataList to a
+            // copy of it, and the block below then copies back the same list.
             CreateNewDailyMission();
             SaveToFile();
         }

@@ -13,7 +13,7 @@ public class RendererSortingLayer : MonoBehaviour
         // -1 means no layer was set in the Inspector.
         if (SortingLayerID == -1)
         {
-            SortingLayerID = SortingLayer.GetLayerValueFromName("Default");
+            SortingLayerID = SortingLayer.NameToID("Default");
         }
 
         Renderer r = gameObject.GetComponent<Renderer>();

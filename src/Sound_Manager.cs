@@ -120,6 +120,7 @@ public class Sound_Manager : MonoBehaviour
     public void RestartSoundCheck()
     {
         StopCoroutine("EightSecondCheck");
+        StopCoroutine("InstantEightSecondCheck");
         StartCoroutine("EightSecondCheck");
     }
 

@@ -274,11 +274,11 @@ public class Touch_Manager : MonoBehaviour
     }
 
     /// <summary>
-    /// Tests the mouse position even for touch input.
+    /// Tests the first touch's position, or the mouse position when there is no touch.
     /// </summary>
     public bool CheckScreenRect()
     {
-        return RectTransformUtility.RectangleContainsScreenPoint(Data_Manager.Instance.m_BGPanel_Manager.m_BoardCenter, Input.mousePosition, MainSceneScript.Instance.camUI);
+        return RectTransformUtility.RectangleContainsScreenPoint(Data_Manager.Instance.m_BGPanel_Manager.m_BoardCenter, Input.touchCount > 0 ? Input.GetTouch(0).position : (Vector2)Input.mousePosition, MainSceneScript.Instance.camUI);
     }
 
 

@@ -101,14 +101,13 @@ public class UIMusicShop : MonoBehaviour
 
         if (pointer_posY < target_PosY + 100)
         {
-            // The normalized change is the pixel gap divided by one row's height, so a 318 unit
-            // gap moves 2.0.
-            scroll.verticalNormalizedPosition -= (target_PosY + 100 - pointer_posY) / ContainerCellHeight;
+            // The normalized change is the pixel gap divided by the content's scrollable height.
+            scroll.verticalNormalizedPosition -= (target_PosY + 100 - pointer_posY) / (scroll.content.rect.height - scroll.viewport.rect.height);
 
         }
         else if (scroll.content.anchoredPosition.y > target_PosY - 100)
         {
-            scroll.verticalNormalizedPosition += ((scroll.content.anchoredPosition.y) - (target_PosY - 100)) / ContainerCellHeight;
+            scroll.verticalNormalizedPosition += ((scroll.content.anchoredPosition.y) - (target_PosY - 100)) / (scroll.content.rect.height - scroll.viewport.rect.height);
         }
     }
 
@@ -212,8 +211,8 @@ public class UIMusicShop : MonoBehaviour
         if (currentBeat != OriginBeat)
             Data_Manager.Instance.m_Sound_Manager.ChangeSet(currentBeat);
         // Moves the selected background from the old saved set to the new one before the save.
-        musicShopList[(int)currentBeat].background.sprite = selecteBG;
         musicShopList[(int)OriginBeat].background.sprite = defaultBG;
+        musicShopList[(int)currentBeat].background.sprite = selecteBG;
         Data_Manager.Instance.m_Sound_Manager.ChangeAlbumTitle((int)currentBeat);
         PlayerPrefs.SetInt("SELECTED_BEAT", (int)currentBeat);
         OriginBeat = Data_Manager.Instance.m_Current_Sound_Set = currentBeat;

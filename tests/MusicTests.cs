@@ -56,7 +56,7 @@ public class MusicTests
     [Fact]
     public void TheMusicShopPreviewsARowAndSelectsAnOwnedSetThatOutlivesARestart()
     {
-        using var game = new TestGame(save => save.AddMusicItem("ALBUM_3"));
+        using var game = new TestGame(save => { save.AddMusicItem("ALBUM_3"); save.AddMusicItem("ALBUM_7"); });
         string shown = game.Run("open music_shop", "click music7/music_image", "show");
         Assert.Contains("m_AlbumTitle: Set H: Rainy Day", shown);
         Assert.Contains("beat2(SetH_0)", shown);
@@ -70,6 +70,12 @@ public class MusicTests
         game.Restart();
         Assert.Equal("SetC_0", FirstClip());
         Assert.Contains("beat2(SetC_0)", game.Run("open music_shop", "show"));
+
+        // Opening on a set six rows down scrolls its row into the view.
+        game.Run("click music6/music_image", "click music_shop/select", "open music_shop");
+        var shop = GameObject.Find("music_shop").GetComponent<UIMusicShop>();
+        float rowTop = -shop.musicShopList[6].background.transform.parent.localPosition.y - shop.scroll.content.anchoredPosition.y;
+        Assert.InRange(rowTop, 0f, 800f - 159f);
     }
 
     [Fact]
@@ -113,6 +119,10 @@ public class MusicTests
         // The loop restarted after this frame's Update; the next frame draws its start.
         EngineLoop.Step();
         Assert.InRange(sound.m_SoundTimer.m_Fill.fillAmount, 0f, 0.01f);
+
+        // Restarting the check stops the picker's loop, so only the new one restarts the sources.
+        game.Run("wait 3", "call Sound_Manager.RestartSoundCheck", "wait 4");
+        Assert.True(sound.m_MuteSoundForTimer.time > 5);
     }
 
     [Fact]

@@ -28,10 +28,10 @@ namespace UnityEngine
         public Color color { get => m_Color; set => m_Color = value; }
     }
 
-    /// <summary>The project has only the "Default" layer (value 0); Unity gives 0 for unknown names too.</summary>
+    /// <summary>The project has only the "Default" layer, whose ID is 0.</summary>
     public static class SortingLayer
     {
-        public static int GetLayerValueFromName(string name) => 0;
+        public static int NameToID(string name) => 0;
     }
 
     public class Texture : Object
