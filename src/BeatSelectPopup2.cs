@@ -129,7 +129,7 @@ public class BeatSelectPopup2 : MonoBehaviour
     }
     /// <summary>
     /// Adds 5 to the saved guide time every 5 seconds until the total reaches 30, so the count
-    /// carries over between sessions, then raises the guide counter.
+    /// carries over between sessions, then shows the guide, which raises the guide counter.
     /// </summary>
     IEnumerator CheckTime()
     {
@@ -140,7 +140,6 @@ public class BeatSelectPopup2 : MonoBehaviour
             time = PlayerPrefs.GetInt("Beat_Change_Guide_Time", 0);
             PlayerPrefs.SetInt("Beat_Change_Guide_Time", time + 5);
         } while (time + 5 < 30);
-        PlayerPrefs.SetInt("BeatChangeGuideCount", PlayerPrefs.GetInt("BeatChangeGuideCount", 0) + 1);
 
         Show_Beat_Change_Guide();
     }

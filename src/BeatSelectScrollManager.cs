@@ -16,12 +16,12 @@ public class BeatSelectScrollManager : MonoBehaviour, IEnhancedScrollerDelegate,
 
 
     /// <summary>
-    /// Each request instantiates a fresh cell from the prefab; albumImages and albumTitles must
-    /// cover indices 0 to 4.
+    /// Each request takes a recycled cell or a new one from the scroller; albumImages and
+    /// albumTitles must cover indices 0 to 4.
     /// </summary>
     public EnhancedScrollerCellView GetCellView(EnhancedScroller scroller, int dataIndex, int cellIndex)
     {
-        BoxMusicCellView cellView = Instantiate(prefab);
+        BoxMusicCellView cellView = scroller.GetCellView(prefab) as BoxMusicCellView;
         cellView.SetData(albumImages[dataIndex], albumTitles[dataIndex]);
         return cellView;
     }

@@ -354,7 +354,7 @@ public class PlayerData
             BinaryFormatter bFormatter = new BinaryFormatter();
             // FileMode.Create truncates the old save before writing, so a failure mid-write can
             // leave a partial file.
-            FileStream file = new FileStream(path, FileMode.Create);
+            using FileStream file = new FileStream(path, FileMode.Create);
 
             bFormatter.Serialize(file, this);
             file.Close();
@@ -380,7 +380,7 @@ public class PlayerData
         PlayerData data = null;
         try
         {
-            FileStream file = new FileStream(path, FileMode.Open);
+            using FileStream file = new FileStream(path, FileMode.Open);
             BinaryFormatter bFormatter = new BinaryFormatter();
             data = (PlayerData)bFormatter.Deserialize(file);
             file.Close();
@@ -409,7 +409,7 @@ public class PlayerData
             // A missing or empty slot clears selectedBgm if it pointed there, so playback never
             // picks an empty slot.
             if (data.slots[i] == null) flag = false;
-            else if (data.slots[i].bgmData != null && data.slots[i].bgmData.Length == 0)
+            else if (data.slots[i].bgmData == null || data.slots[i].bgmData.Length == 0)
             {
                 flag = false;
                 data.slots[i].bgmData = null;

@@ -55,13 +55,13 @@ public class UIStageItemView : EnhancedScrollerCellView
             if (!randomBoxInfo)
             {
                 randomBoxInfo = LeanPool.Spawn(randomBoxInfoPrefab, Vector3.zero, Quaternion.identity, randomBoxInfoRoot);
+            }
 
-                // Moved down 166 to clear the banner, the same 166 the list adds to the row
-                // height. The offset is applied only when the object is spawned.
-                if (inHouseImage.enabled)
-                {
-                    randomBoxInfo.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -166f);
-                }
+            // Moved down 166 to clear the banner, the same 166 the list adds to the row
+            // height, also when the banner comes after the object was spawned.
+            if (inHouseImage.enabled)
+            {
+                randomBoxInfo.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -166f);
             }
         }
         else

@@ -46,7 +46,7 @@ namespace UnityEngine.UI.Extensions
         void OnTriggerExit(Collider other)
         {
             VRInputModule.PointerExit(other.gameObject);
-            currentCollider = null;
+            if (currentCollider == other) currentCollider = null;
         }
     }
 }
