@@ -210,7 +210,7 @@ public class Mission_Manager : MonoBehaviour
 
 
                 // 3단계 파일스트림 생성
-                FileStream MissionStream = new FileStream(DestPath, FileMode.Create);
+                using FileStream MissionStream = new FileStream(DestPath, FileMode.Create);
                 StreamWriter MissionWriter = new StreamWriter(MissionStream);
 
                 // 4단계 클래스의 데이터를 직렬화
