@@ -92,9 +92,9 @@ public class UIMusicShop : MonoBehaviour
         OnSelected((int)currentBeat);
 
       
-        float ContainerCellHeight = 159; //스크롤 셀 높이 
-        // 681 is a fixed offset to the marker line in content space, and 159 is one row's height;
-        // scrolling moves the selected row within 100 units of that line.
+        float ScrollableHeight = scroll.content.rect.height - scroll.viewport.rect.height;
+        // 681 is a fixed offset to the marker line in content space; scrolling moves the selected
+        // row within 100 units of that line.
         float pointer_posY = scroll.content.anchoredPosition.y + 681; //포인터가 그리는 Y축좌표;
 
         float target_PosY = -musicShopList[(int)currentBeat].background.transform.parent.localPosition.y;
@@ -102,12 +102,12 @@ public class UIMusicShop : MonoBehaviour
         if (pointer_posY < target_PosY + 100)
         {
             // The normalized change is the pixel gap divided by the content's scrollable height.
-            scroll.verticalNormalizedPosition -= (target_PosY + 100 - pointer_posY) / (scroll.content.rect.height - scroll.viewport.rect.height);
+            scroll.verticalNormalizedPosition -= (target_PosY + 100 - pointer_posY) / ScrollableHeight;
 
         }
         else if (scroll.content.anchoredPosition.y > target_PosY - 100)
         {
-            scroll.verticalNormalizedPosition += ((scroll.content.anchoredPosition.y) - (target_PosY - 100)) / (scroll.content.rect.height - scroll.viewport.rect.height);
+            scroll.verticalNormalizedPosition += ((scroll.content.anchoredPosition.y) - (target_PosY - 100)) / ScrollableHeight;
         }
     }
 
