@@ -12,11 +12,11 @@ public class Game_Manager : MonoBehaviour
     
     public Simulator currentSimulator;
     /// <summary>
-    /// usedCount counts the panels waiting in unusePanelList, not the panels in use. GetObject
+    /// pooledCount counts the panels waiting in unusePanelList. GetObject
     /// decrements it and UnUseObject increments it, so it must stay equal to unusePanelList.Count.
     /// </summary>
     private int unusedCount = 0;
-    private int usedCount = 0;
+    private int pooledCount = 0;
     public List< Panel_Script> panelList = new List<Panel_Script>(64);
     private List<Panel_Script> unusePanelList = new List<Panel_Script>(64);
     public List<PanelMove> panelMove;
@@ -77,12 +77,12 @@ public class Game_Manager : MonoBehaviour
 
     void Update()
     {
-        // Drives every queued slide with one shared clock. Progress is panelMoveTime / speed, and
-        // once it passes 1 every move still pending is snapped to its end and the queue is
-        // emptied.
+        // Drives every queued slide with one shared clock. Progress is panelMoveTime /
+        // slideDuration, and once it passes 1 every move still pending is snapped to its end and
+        // the queue is emptied.
         if (panelMoveCount > 0)
         {
-            if (panelMoveTime / speed > 1)
+            if (panelMoveTime / slideDuration > 1)
             {
                 for (int i = 0; i < panelMoveCount; i++)
                 {
@@ -98,7 +98,7 @@ public class Game_Manager : MonoBehaviour
                 for (int i = 0; i < panelMoveCount; i++)
                 {
                     if (!panelMove[i].isComplete)
-                        panelMove[i].Run(panelMoveTime / speed);
+                        panelMove[i].Run(panelMoveTime / slideDuration);
                 }
                 panelMoveTime += Time.deltaTime;
             }
@@ -114,13 +114,13 @@ public class Game_Manager : MonoBehaviour
     /// </summary>
     public Panel_Script GetObject()
     {
-        --usedCount;
+        --pooledCount;
 
         // An empty pool drives the counter to -1. It is put back to 0 and a new panel is spawned,
         // so the pool grows beyond 64 instead of failing.
-        if (usedCount < 0)
+        if (pooledCount < 0)
         {
-            usedCount = 0;
+            pooledCount = 0;
             GameObject ob = ObjectPooler.Get(OBJECTPOOL.CHARACTER)
                 .Spawn(Vector2.one * 100, Quaternion.identity, BlockCreate_Manager.m_Root);
 
@@ -134,13 +134,13 @@ public class Game_Manager : MonoBehaviour
         else
         {
             // The last pool entry is taken, so RemoveAt does not shift other elements.
-            Panel_Script ob = unusePanelList[usedCount];
+            Panel_Script panel = unusePanelList[pooledCount];
 
-            panelList.Add(ob);
-            unusePanelList.RemoveAt(usedCount);
-            ob.SetActive(true);
+            panelList.Add(panel);
+            unusePanelList.RemoveAt(pooledCount);
+            panel.SetActive(true);
 
-            return ob;
+            return panel;
         }
     }
 
@@ -153,7 +153,7 @@ public class Game_Manager : MonoBehaviour
     {
         panel.rootAnimator.SetTrigger("idle");
         panel.SetActive(false);
-        ++usedCount;
+        ++pooledCount;
 
         panel.thisTransform.position = Vector2.one * 100;
         panel.thisTransform.localScale = Vector3.zero;
@@ -283,21 +283,21 @@ public class Game_Manager : MonoBehaviour
 
         // The callbacks are copied out first because they call UnUseObject, which removes entries
         // from panelList during the loop.
-        List<System.Action> cor = new List<System.Action>(count);
+        List<System.Action> mergeCallbacks = new List<System.Action>(count);
         for (int i = count - 1; i > -1; --i)
         {
             if (panelList[i].OnMergeComplete != null)
             {
-                cor.Add(panelList[i].OnMergeComplete);    
+                mergeCallbacks.Add(panelList[i].OnMergeComplete);    
             }
         }
-        count = cor.Count;
+        count = mergeCallbacks.Count;
         for (int i = 0; i < count; ++i)
         {
-            if (cor[i] != null)
+            if (mergeCallbacks[i] != null)
             {
-                cor[i]();
-                cor[i] = null;
+                mergeCallbacks[i]();
+                mergeCallbacks[i] = null;
             }
         }
 
@@ -329,7 +329,7 @@ public class Game_Manager : MonoBehaviour
 		// Queued actions and the collection check run only after one full slide duration, once the
 		// animations have finished.
 		Data_Manager.Instance.isBlokingAction = true;
-		LeanTween.delayedCall(gameObject, speed, () =>
+		LeanTween.delayedCall(gameObject, slideDuration, () =>
 		{
 			Data_Manager.Instance.isBlokingAction = false;
 			ActionSet.RunAllAction();
@@ -338,10 +338,10 @@ public class Game_Manager : MonoBehaviour
             if (MainSceneScript.mode == GameMode.Classic)
             {
 
-                MusicCollectionData curmusicCollct = PlayerData.instance.CollectionDataUpdate((int)Data_Manager.Instance.m_Current_Sound_Set + 1, Data_Manager.Instance.Cell_Count);
-                if (curmusicCollct != null)
+                MusicCollectionData completedCollection = PlayerData.instance.CollectionDataUpdate((int)Data_Manager.Instance.m_Current_Sound_Set + 1, Data_Manager.Instance.Cell_Count);
+                if (completedCollection != null)
                 {
-                    Data_Manager.Instance.m_CollectionGetPopup.SetItem(curmusicCollct);
+                    Data_Manager.Instance.m_CollectionGetPopup.SetItem(completedCollection);
                 }
             }
 		});
@@ -350,30 +350,30 @@ public class Game_Manager : MonoBehaviour
 
 	/// <summary>
 	/// Places a panel for one grid cell. A cell that moved starts at its previous slot and then
-	/// slides to its current slot. index and index2 are the x and y of the cell.
+	/// slides to its current slot.
 	/// </summary>
 	void AddTile(Simulator.SimCell cell)
 	{
-        var index = cell.position.x;
-        var index2 = cell.position.y;
-        var tempV1 = Data_Manager.Instance.m_BGPanel_Manager.m_BG_List[index, index2].transform.position;
+        var x = cell.position.x;
+        var y = cell.position.y;
+        var startPos = Data_Manager.Instance.m_BGPanel_Manager.m_BG_List[x, y].transform.position;
 
         if (cell.previousPosition.x > -1)
         {
-            tempV1 = Data_Manager.Instance.m_BGPanel_Manager.m_BG_List[cell.previousPosition.x, cell.previousPosition.y].transform.position;
+            startPos = Data_Manager.Instance.m_BGPanel_Manager.m_BG_List[cell.previousPosition.x, cell.previousPosition.y].transform.position;
         }
 
         // Tiles are raised by 0.15 × clamp01(4 / mapSizeY). A 4-row board gets 0.15 and a 5-row
         // board gets 0.12. Boards with fewer than 4 rows stay at 0.15.
-        tempV1 = new Vector3(tempV1.x, tempV1.y + 0.15f * Mathf.Clamp01(4.0f / currentSimulator.mapSizeY), tempV1.z);
+        startPos = new Vector3(startPos.x, startPos.y + 0.15f * Mathf.Clamp01(4.0f / currentSimulator.mapSizeY), startPos.z);
 
         Panel_Script script = GetObject();
 
-        script.thisTransform.localPosition = BlockCreate_Manager.m_Root.InverseTransformPoint(tempV1);
+        script.thisTransform.localPosition = BlockCreate_Manager.m_Root.InverseTransformPoint(startPos);
         script.thisTransform.localScale = Vector3.one * script.defaultScale;
-        script.SetPos(index, index2);
+        script.SetPos(x, y);
         // The panel number is half the simulator uid. For example, uid 8 shows as block 4.
-        script.m_BlockNum = (int)(cell.uid * 0.5f);
+        script.m_BlockNum = cell.uid / 2;
         script.cellType = cell.blockType;
 
         script.attrType1 = cell.attrType1;
@@ -394,7 +394,7 @@ public class Game_Manager : MonoBehaviour
 	/// Duration of one slide, scaled with board width. moveTime 0.4 on a 4-wide board gives 0.4 × 4
 	/// / 4 = 0.4 seconds.
 	/// </summary>
-	float speed
+	float slideDuration
 	{
 		get
 		{
@@ -488,7 +488,7 @@ public class Game_Manager : MonoBehaviour
                
             // The merged tile's completion flushes the global merge listeners in addition to its
             // own.
-            script.Merge(currentSimulator.highNumber, speed);
+            script.Merge(currentSimulator.highNumber, slideDuration);
         }
         else
         {
@@ -503,7 +503,7 @@ public class Game_Manager : MonoBehaviour
                 };
                 // A spawned cell that is already marked for destruction completes after one slide
                 // duration without animating.
-                LeanTween.delayedCall(script.gameObject, speed, () =>
+                LeanTween.delayedCall(script.gameObject, slideDuration, () =>
                     {
                         script.ProceeMergeComplete();
                     });
@@ -522,7 +522,7 @@ public class Game_Manager : MonoBehaviour
 
                     script.rootAnimator.SetTrigger("create");
                 };
-                script.Create(speed);
+                script.Create(slideDuration);
 
             }
         }
@@ -553,7 +553,6 @@ public class Game_Manager : MonoBehaviour
 
 
         to.y -= from.y;
-        t /= 1.0f;
         tempVec2.y = to.y * t * t * ((s + 1.0f) * t - s) + from.y;
 
         return tempVec2;
@@ -580,13 +579,13 @@ public class Game_Manager : MonoBehaviour
         Data_Manager.Instance.Play_SFX(SFX.MISSION_FLY);
 
         GameObject go = ObjectPooler.Get(OBJECTPOOL.CLEAR_MISSION).Spawn(Vector2.zero, Quaternion.identity, effectRoot);
-        Transform goRect = go.GetComponent<Transform>();
+        Transform goTransform = go.GetComponent<Transform>();
         Panel_Script character = go.GetComponent<Panel_Script>();
         character.cellType = BlockType.Normal;
         character.m_BlockNum = blockNumber / 2;
         character.UpgradeBlock();
         Data_Manager.Instance.BeatSoundRemove(character.m_BlockNum);
-        goRect.position = pos;
+        goTransform.position = pos;
 
         
 
@@ -594,22 +593,21 @@ public class Game_Manager : MonoBehaviour
         Vector3 DesPosition = MainSceneScript.Instance.camUI.WorldToViewportPoint(DesPositionUI);
         DesPosition = MainSceneScript.Instance.camGame.ViewportToWorldPoint(DesPosition);
 
-        goRect.localScale = Vector3.one * 0.9f;
+        goTransform.localScale = Vector3.one * 0.9f;
 
         yield return MEC.Timing.WaitForOneFrame;
 
-        float speed = 0;
         float time = 0.0f;
         // Effects launched together fly for longer. The third concurrent effect takes 1 + 2 × 0.2
         // = 1.4 seconds.
-        float delay = (1f + ((missionClearEffect - 1) * 0.2f));
+        float flightDuration = (1f + ((missionClearEffect - 1) * 0.2f));
 
         // The flight ends once the effect climbs to within 0.05 of the target height. The target
         // is converted from UI camera space to game camera space through viewport coordinates.
-        while (goRect.position.y <= DesPosition.y - 0.05f)
+        while (goTransform.position.y <= DesPosition.y - 0.05f)
         {
-            goRect.position = EaseInBack(goRect.position, DesPosition, time, delay);
-            goRect.localScale = Vector3.Lerp(goRect.localScale, Vector3.one * 0.5f, time / delay);
+            goTransform.position = EaseInBack(goTransform.position, DesPosition, time, flightDuration);
+            goTransform.localScale = Vector3.Lerp(goTransform.localScale, Vector3.one * 0.5f, time / flightDuration);
             yield return MEC.Timing.WaitForOneFrame;
             time += Time.deltaTime;
         }
@@ -654,8 +652,8 @@ public class Game_Manager : MonoBehaviour
         Data_Manager.Instance.m_Particle_Manager.PlayEffect(PARTICLEEFFECT.BONUSBG, pos, Quaternion.identity, BlockCreate_Manager.m_EffectRoot);
         Data_Manager.Instance.Play_SFX(SFX.MISSION_FLY);
         GameObject go = ObjectPooler.Get(effectObjType).Spawn(Vector2.zero, Quaternion.identity, BlockCreate_Manager.m_EffectRoot);
-        Transform goRect = go.GetComponent<Transform>();
-        goRect.position = pos;
+        Transform goTransform = go.GetComponent<Transform>();
+        goTransform.position = pos;
 
        
 
@@ -663,18 +661,16 @@ public class Game_Manager : MonoBehaviour
         Vector3 DesPosition = MainSceneScript.Instance.camUI.WorldToViewportPoint(DesPositionUI);
         DesPosition = MainSceneScript.Instance.camGame.ViewportToWorldPoint(DesPosition);
 
-        goRect.localScale = fromScale;
+        goTransform.localScale = fromScale;
 
-        float speed = 0;
         float time = 0.0f;
-      while (goRect.position.y <= DesPosition.y - 0.05f)
+      while (goTransform.position.y <= DesPosition.y - 0.05f)
         {
-            goRect.position = EaseInBack(goRect.position, DesPosition, time, 1f);
-            goRect.localScale = Vector3.Lerp(goRect.localScale, toScale, time / 1f);
+            goTransform.position = EaseInBack(goTransform.position, DesPosition, time, 1f);
+            goTransform.localScale = Vector3.Lerp(goTransform.localScale, toScale, time);
           
             yield return MEC.Timing.WaitForOneFrame;
             time += Time.deltaTime;
-            speed = Mathf.Pow(2, 10 * ((time / 0.5f) - 1));
         }
          Data_Manager.Instance.m_Particle_Manager.PlayEffect(PARTICLEEFFECT.MISSIONBG, DesPositionUI, Quaternion.identity, BlockCreate_Manager.m_EffectRoot);
 
@@ -699,8 +695,7 @@ public class Game_Manager : MonoBehaviour
 
     public bool IsStageCellFull()
     {
-        var left = currentSimulator.tileMoveAvailable();
-        return !left;
+        return !currentSimulator.tileMoveAvailable();
     }
 
     /// <summary>
@@ -709,7 +704,7 @@ public class Game_Manager : MonoBehaviour
     public bool IsMoveOver()
     {
         int leftMove = currentSimulator.moveLimit - currentSimulator.moveCount;
-        return leftMove < 1 ? true : false;
+        return leftMove < 1;
     }
 
     public bool IsTimeBombOver()

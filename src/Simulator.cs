@@ -109,7 +109,7 @@ public class Simulator
     /// <summary>
     /// The stage's single mission (Flag, Score, Fruit, Tile or Bush); Basic for none.
     /// </summary>
-    MapMissionType single;
+    MapMissionType singleMission;
     int clearScore;
     int[] missionUid;
     int[] missionLeft;
@@ -137,7 +137,7 @@ public class Simulator
         isStage = stage;
         grid = new SimCell[sizeX * sizeY];
         flag = new bool[grid.Length];
-        single = MapMissionType.Basic;
+        singleMission = MapMissionType.Basic;
         missionUid = missionLeft = new int[0];
         score = moveCount = moveLimit = 0;
         over = missionClear = timeBombOver = false;
@@ -188,7 +188,7 @@ public class Simulator
         Init(stage.mapSizeX, stage.mapSizeY, true);
         moveLimit = stage.moveLimit;
         clearScore = stage.clearScore;
-        single = (MapMissionType)(stage.missionType - 1);
+        singleMission = (MapMissionType)(stage.missionType - 1);
         missionUid = stage.missionUid;
         missionLeft = (int[])stage.missionCount.Clone();
         for (int y = 0; y < mapSizeY; y++)
@@ -306,7 +306,7 @@ public class Simulator
             var last = merges[merges.Count - 1].position;
             if (merges.Count > 1)
                 Act(ActionType.COMBO, last.x, last.y, merges.Count);
-            if (single == MapMissionType.Score && before < clearScore && score >= clearScore)
+            if (singleMission == MapMissionType.Score && before < clearScore && score >= clearScore)
                 Act(ActionType.CLEAR_BASICMISSION, last.x, last.y, 0);
         }
         moveCount++;
@@ -482,7 +482,7 @@ public class Simulator
     /// </summary>
     void Collect(MapMissionType kind, ActionType type, int x, int y)
     {
-        if (single == kind)
+        if (singleMission == kind)
             Act(type, x, y, 0);
     }
 
@@ -532,16 +532,16 @@ public class Simulator
             int i = System.Array.IndexOf(missionUid, uid);
             return i < 0 ? 0 : missionLeft[i];
         }
-        if (single == MapMissionType.Score)
+        if (singleMission == MapMissionType.Score)
             return Mathf.Max(0, clearScore - score);
         int left = 0;
         for (int i = 0; i < grid.Length; i++)
         {
             var c = grid[i];
-            if (single == MapMissionType.Flag ? flag[i] : c != null
-                && (single == MapMissionType.Fruit ? c.attrType1 == CellType1.Fruit
-                : single == MapMissionType.Bush ? c.blockType >= BlockType.Bush1
-                : single == MapMissionType.Tile && (c.blockType == BlockType.Wood || c.attrType3 != CellType3.None)))
+            if (singleMission == MapMissionType.Flag ? flag[i] : c != null
+                && (singleMission == MapMissionType.Fruit ? c.attrType1 == CellType1.Fruit
+                : singleMission == MapMissionType.Bush ? c.blockType >= BlockType.Bush1
+                : singleMission == MapMissionType.Tile && (c.blockType == BlockType.Wood || c.attrType3 != CellType3.None)))
                 left++;
         }
         return left;
