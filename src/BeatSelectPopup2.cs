@@ -60,13 +60,13 @@ public class BeatSelectPopup2 : MonoBehaviour
     {
         // A stored index above SET_K is reset to SET_A so later lookups by set index stay inside
         // the album tables.
-        var set_idx = (SOUND_SET)PlayerPrefs.GetInt("SELECTED_BEAT", (int)SOUND_SET.SET_A);
-        if (set_idx > SOUND_SET.SET_K)
+        var savedBeat = (SOUND_SET)PlayerPrefs.GetInt("SELECTED_BEAT", (int)SOUND_SET.SET_A);
+        if (savedBeat > SOUND_SET.SET_K)
         {
             PlayerPrefs.SetInt("SELECTED_BEAT", (int)SOUND_SET.SET_A);
             currentBeat = Data_Manager.Instance.m_Current_Sound_Set = SOUND_SET.SET_A;
         }
-        else Data_Manager.Instance.m_Current_Sound_Set = currentBeat = set_idx;
+        else Data_Manager.Instance.m_Current_Sound_Set = currentBeat = savedBeat;
     }
     private void OnDisable()
     {
@@ -261,7 +261,6 @@ public class BeatSelectPopup2 : MonoBehaviour
         // The callback is kept on a static field until OnDisable clears it; buyID is fixed now so
         // a later selection change does not redirect the unlock.
         InApp_Manager.OnComplete = () => {
-            string key = "ALBUM_" + (buyID + 1);
             PurchaseInfoList[buyID] = true;
             
             SetAlbumImage((SOUND_SET)buyID);
@@ -277,7 +276,7 @@ public class BeatSelectPopup2 : MonoBehaviour
         string key = "ALBUM_" + (idx + 1);
         PlayerData.instance.AddMusicItem(key);
         PurchaseInfoList[idx] = true;
-        SetAlbumImage((SOUND_SET)idx);
+        SetAlbumImage(currentBeat);
     }
 
     public void CloseButton()

@@ -62,18 +62,18 @@ public class CollectionGetPopup : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    public void SetItem(MusicCollectionData dataSet)
+    public void SetItem(MusicCollectionData collectionData)
     {
         // If no set matches, mcDataSet stays null or keeps the previous set.
         foreach(var target in Data_Manager.Instance.gamedata.musicCollectionDataSet)
         {
-            if (target.set == dataSet.collectionSet)
+            if (target.set == collectionData.collectionSet)
             {
                 mcDataSet = target;
                 break;
             }
         }
-        currentKey = dataSet.key;
+        currentKey = collectionData.key;
 
         // The description always uses the first mission's language key for the whole set.
         txtDescription.text = Lean.Localization.LeanLocalization.GetTranslation(mcDataSet.missionData[0].languageKey).Text;

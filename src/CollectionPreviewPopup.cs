@@ -20,7 +20,7 @@ public class CollectionPreviewPopup : MonoBehaviour
 
     bool playPreview;
 
-    private int[] cellCount = new int[12];
+    private int[] savedCellCount = new int[12];
 
     private void OnEnable()
     {
@@ -57,7 +57,7 @@ public class CollectionPreviewPopup : MonoBehaviour
         {
             btnStop.SetActive(false);
             btnPlay.SetActive(true);
-            cellCount = Data_Manager.Instance.Cell_Count;
+            savedCellCount = Data_Manager.Instance.Cell_Count;
             Data_Manager.Instance.m_Sound_Manager.StopBGM();
             // A new array replaces the old one, so the counts saved above stay intact for
             // RestoreBGM.
@@ -86,7 +86,7 @@ public class CollectionPreviewPopup : MonoBehaviour
         if (MainSceneScript.mode != GameMode.StageSelect)
         {
             // 게임 끝나면 원래 음악 원상복구
-            Data_Manager.Instance.Cell_Count = cellCount;
+            Data_Manager.Instance.Cell_Count = savedCellCount;
             Data_Manager.Instance.m_Sound_Manager.ChangeSet((SOUND_SET) Data_Manager.Instance.m_StageData.musicNumber);
             Data_Manager.Instance.m_Sound_Manager.StartAudioAnyway();
         }

@@ -14,9 +14,9 @@ public class MusicPeiceCounter : MonoBehaviour
     private void OnEnable()
     {
         int value = Mathf.Max(PlayerData.instance.GetExtraItem(musicID), 0);
-        int setting = Data_Manager.Instance.gameSettingDict[musicID];
-        value = Mathf.Min(value, setting);
+        int required = Data_Manager.Instance.gameSettingDict[musicID];
+        value = Mathf.Min(value, required);
 
-        counter.text = value + "/" + setting;
+        counter.text = value + "/" + required;
     }
 }

@@ -17,7 +17,7 @@ public class SoundTimer : MonoBehaviour
         isRunning = true;
     }
 
-    public void StopTImer()
+    public void StopTimer()
     {
         isRunning = false;
         m_Fill.fillAmount = 0;

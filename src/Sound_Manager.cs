@@ -72,7 +72,7 @@ public class Sound_Manager : MonoBehaviour
 
         // The saved beat is cast straight to SOUND_SET, so the stored int must match the enum
         // order; 0 is used when nothing is saved.
-        SOUND_SET set = (SOUND_SET)PlayerPrefs.GetInt("SELECTED_BEAT", 0);
+        SOUND_SET set = (SOUND_SET)PlayerPrefs.GetInt("SELECTED_BEAT", (int)SOUND_SET.SET_A);
         ChangeSet(set);
     }
 
@@ -160,12 +160,12 @@ public class Sound_Manager : MonoBehaviour
         while (true)
         {
             // Cell_Count must hold at least 12 entries, indexed like m_AudioList.
-            int[] list = Data_Manager.Instance.Cell_Count;
+            int[] cellCount = Data_Manager.Instance.Cell_Count;
 
             for (int i = 0; i < 12; i++)
             {
                 m_AudioList[i].Stop();
-                if (list[i] > 0)
+                if (cellCount[i] > 0)
                 {
                     m_AudioList[i].Play();
                 }
@@ -194,12 +194,12 @@ public class Sound_Manager : MonoBehaviour
     {
         while (true)
         {
-            int[] list = Data_Manager.Instance.Cell_Count;
+            int[] cellCount = Data_Manager.Instance.Cell_Count;
 
             for (int i = 0; i < 12; i++)
             {
                 m_AudioList[i].Stop();
-                if (list[i] > 0)
+                if (cellCount[i] > 0)
                 {
                     m_AudioList[i].Play();
                 }
@@ -274,12 +274,12 @@ public class Sound_Manager : MonoBehaviour
         StopCoroutine("InstantEightSecondCheck");
         StartCoroutine("InstantEightSecondCheck");
 
-        int[] list = Data_Manager.Instance.Cell_Count;
+        int[] cellCount = Data_Manager.Instance.Cell_Count;
 
         for (int i = 0; i < 12; i++)
         {
             m_AudioList[i].Stop();
-            if (list[i] > 0)
+            if (cellCount[i] > 0)
             {
                 m_AudioList[i].Play();
             }
@@ -632,7 +632,7 @@ public class Sound_Manager : MonoBehaviour
     /// </summary>
     public void StopAllMusic()
     {
-        m_SoundTimer.StopTImer();
+        m_SoundTimer.StopTimer();
         for (int i = 0; i < m_AudioList.Count; i++)
         {
             m_AudioList[i].Stop();

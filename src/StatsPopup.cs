@@ -62,7 +62,7 @@ public class StatsPopup : MonoBehaviour
     public void Cell_Click(int idx)
     {
         Data_Manager.Instance.state = MENU_STATE.STATS_DESC;
-        m_DescScript.SetCharacter(returnBlockNum(idx), idx);
+        m_DescScript.SetCharacter(GetBlockNum(idx), idx);
         Data_Manager.Instance.Play_SFX(SFX.BUTTON_SOUND);
     }
 
@@ -70,26 +70,26 @@ public class StatsPopup : MonoBehaviour
     /// Maps cell index n to the block value 2^(n+1), for example 0 to 2 and 11 to 4096. Any other
     /// index returns 0.
     /// </summary>
-    private int returnBlockNum(int num)
+    private int GetBlockNum(int num)
     {
-        int temp = 0;
+        int blockNum = 0;
 
         switch (num)
         {
-            case 0: { temp = 2; } break;
-            case 1: { temp = 4; } break;
-            case 2: { temp = 8; } break;
-            case 3: { temp = 16; } break;
-            case 4: { temp = 32; } break;
-            case 5: { temp = 64; } break;
-            case 6: { temp = 128; } break;
-            case 7: { temp = 256; } break;
-            case 8: { temp = 512; } break;
-            case 9: { temp = 1024; } break;
-            case 10: { temp = 2048; } break;
-            case 11: { temp = 4096; } break;
+            case 0: { blockNum = 2; } break;
+            case 1: { blockNum = 4; } break;
+            case 2: { blockNum = 8; } break;
+            case 3: { blockNum = 16; } break;
+            case 4: { blockNum = 32; } break;
+            case 5: { blockNum = 64; } break;
+            case 6: { blockNum = 128; } break;
+            case 7: { blockNum = 256; } break;
+            case 8: { blockNum = 512; } break;
+            case 9: { blockNum = 1024; } break;
+            case 10: { blockNum = 2048; } break;
+            case 11: { blockNum = 4096; } break;
         }
-        return temp;
+        return blockNum;
     }
 
 }

@@ -59,13 +59,13 @@ public class UIMusicShop : MonoBehaviour
             INAPPITEM.MUSIC_7, INAPPITEM.MUSIC_8, INAPPITEM.MUSIC_9, INAPPITEM.MUSIC_10, INAPPITEM.MUSIC_11
         };
 
-        var set_idx = (SOUND_SET)PlayerPrefs.GetInt("SELECTED_BEAT", (int)SOUND_SET.SET_A);
-        if (set_idx > SOUND_SET.SET_K)
+        var savedBeat = (SOUND_SET)PlayerPrefs.GetInt("SELECTED_BEAT", (int)SOUND_SET.SET_A);
+        if (savedBeat > SOUND_SET.SET_K)
         {
             PlayerPrefs.SetInt("SELECTED_BEAT", (int)SOUND_SET.SET_A);
             currentBeat = Data_Manager.Instance.m_Current_Sound_Set = SOUND_SET.SET_A;
         }
-        else Data_Manager.Instance.m_Current_Sound_Set = currentBeat = set_idx;
+        else Data_Manager.Instance.m_Current_Sound_Set = currentBeat = savedBeat;
         // idx is copied inside the loop so each listener keeps its own index rather than the final
         // value of i.
         for (int i = 0; i < musicShopList.Length; i++)
@@ -134,7 +134,7 @@ public class UIMusicShop : MonoBehaviour
     void SetAlbumImage(SOUND_SET select)
     {
         // Ownership is read straight from PlayerData each time; SET_B checks key "ALBUM_2".
-        if ((int)select == (int)SOUND_SET.SET_A ||
+        if (select == SOUND_SET.SET_A ||
               PlayerData.instance.CheckMusicItem("ALBUM_" + (int)(select + 1)))
         {
             m_Button_Select.SetActive(true);
@@ -227,8 +227,6 @@ public class UIMusicShop : MonoBehaviour
         // Unlike the popup version there is no cached flag, because SetAlbumImage here reads
         // ownership from PlayerData.
         InApp_Manager.OnComplete = () => {
-            string key = "ALBUM_" + (buyID + 1);
-
             SetAlbumImage((SOUND_SET)buyID);
         };
 
@@ -241,7 +239,7 @@ public class UIMusicShop : MonoBehaviour
         int idx = (int)currentBeat;
         string key = "ALBUM_" + (idx + 1);
         PlayerData.instance.AddMusicItem(key);
-        SetAlbumImage((SOUND_SET)idx);
+        SetAlbumImage(currentBeat);
     }
 
     public void CloseButton()
