@@ -21,9 +21,8 @@ public class DailyMissionCompletePopup : MonoBehaviour
             m_MissionProgressDesc.enabled = false;
             m_MissionProgress.enabled = false;
             m_MissionAchieveDesc.enabled = true;
-            var open = string.Format(LeanLocalization.GetTranslation(data.MissionDescription).Text,
+            m_MissionAchieveDesc.text = string.Format(LeanLocalization.GetTranslation(data.MissionDescription).Text,
                 data.MissionTarget, data.MissionProgress);
-            m_MissionAchieveDesc.text = open;
         }
         else
         {

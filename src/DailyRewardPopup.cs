@@ -167,19 +167,19 @@ public class DailyRewardPopup : MonoBehaviour
 
             // Defaults to on when never saved. The reminder fires one day after closing, with one
             // of three random texts.
-            var isUserNotificationOn = PlayerPrefs.GetInt("NOTIFICATION_STATE", 1);
-            if (isUserNotificationOn == 1)
+            var notificationState = PlayerPrefs.GetInt("NOTIFICATION_STATE", 1);
+            if (notificationState == 1)
             {
                 string[] pushKeys;
 
                 pushKeys = new[] {"PUSH_01", "PUSH_02", "PUSH_03"};
                 var selectedPush = Random.Range(0, 3);
-                var pushTextView1 = LeanLocalization.GetTranslationText("RELEASE_01");
-                var pushTextView2 = LeanLocalization.GetTranslationText(pushKeys[selectedPush]);
+                var pushTitle = LeanLocalization.GetTranslationText("RELEASE_01");
+                var pushMessage = LeanLocalization.GetTranslationText(pushKeys[selectedPush]);
 
-                var testTS = System.TimeSpan.FromDays(1);
+                var notificationDelay = System.TimeSpan.FromDays(1);
                 PlayerPrefs.SetString("NOTIFICATION_TIME", System.DateTime.Now.ToBinary().ToString());
-                LocalNotification.SendNotification(0, testTS, pushTextView1, pushTextView2,
+                LocalNotification.SendNotification(0, notificationDelay, pushTitle, pushMessage,
                     new Color32(0xff, 0x44, 0x44, 255), true, true, true, "", null, "default");
             }
         }

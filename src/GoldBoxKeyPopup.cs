@@ -56,7 +56,6 @@ public class GoldBoxKeyPopup : MonoBehaviour
             {
 			btnAdDouble.interactable = false;
 
-            int bonus = getCoin;
             getCoin *= 2;
 
                 LeanTween.delayedCall(0.5f, () =>

@@ -103,14 +103,14 @@ public class Mission_Manager : MonoBehaviour
 
     void CreateNewDailyMission()
     {
-        LoadXml();
+        LoadMissionSets();
 
-        int nRandom = 0;
+        int setIndex = 0;
 
         m_CurrentMission.Clear();
 		// Throws if missionSet is empty, since Range(0, 0) returns 0.
-		nRandom = UnityEngine.Random.Range(0, m_MissionList.Count);
-		MissionData[] missionData = m_MissionList[nRandom].missionData;
+		setIndex = UnityEngine.Random.Range(0, m_MissionList.Count);
+		MissionData[] missionData = m_MissionList[setIndex].missionData;
 
 		for (int i = 0; i < missionData.Length; i++)
 		{
@@ -132,16 +132,16 @@ public class Mission_Manager : MonoBehaviour
     }
     public void SelectDailyMission()
     {
-        LoadXml();
-        int nRandom = 0;
+        LoadMissionSets();
+        int setIndex = 0;
         m_CurrentMission.Clear();
 
         // Tries at most 99 random picks; if none hits an unused set, m_CurrentMission stays empty
         // and the save writes an empty list, which the next load replaces with a new set.
         for (int i = 1; i < 100; i++)
         {
-            nRandom = UnityEngine.Random.Range(0, m_MissionList.Count);
-            MissionData[] missionData = m_MissionList[nRandom].missionData;
+            setIndex = UnityEngine.Random.Range(0, m_MissionList.Count);
+            MissionData[] missionData = m_MissionList[setIndex].missionData;
 
             // Only element 0 is checked, so every set needs at least one entry or this index
             // throws.
@@ -167,7 +167,7 @@ public class Mission_Manager : MonoBehaviour
             }
         }
     }
-    private void LoadXml()
+    private void LoadMissionSets()
     {
         m_MissionList = new List<MissionDataSet>(Data_Manager.Instance.gamedata.missionSet);          
 
@@ -372,10 +372,10 @@ public class Mission_Manager : MonoBehaviour
 
 
     //미션버튼에 미션마크 키고 끄기
-    public void MissionMark(bool flag)
+    public void MissionMark(bool show)
     {
         // Sets the animator trigger on every call, even when the mark is already in that state.
-        if (flag == true)
+        if (show == true)
         {
             m_MissionMark.SetActive(true);
             m_MissionAnimator.SetTrigger("open");
@@ -387,8 +387,8 @@ public class Mission_Manager : MonoBehaviour
         }
     }
 
-    public void MissionButtonActive(bool flag)
+    public void MissionButtonActive(bool active)
     {
-        m_MissionButton.SetActive(flag);
+        m_MissionButton.SetActive(active);
     }
 }

@@ -98,7 +98,6 @@ public class ResultStagePopup : MonoBehaviour
         Data_Manager.GA_Event_ClearTime(clearTime, curScore.clearCount);
 
         var moveLeft = Data_Manager.Instance.m_Game_Manager.GetLeftMove();
-        var continueCount = Data_Manager.Instance.m_Continue_Count;
 
         m_debugMoveLeft.text = "남은이동수 : " + moveLeft.ToString() + " : " + difficulty;
 
@@ -142,8 +141,8 @@ public class ResultStagePopup : MonoBehaviour
 
         // The StageClear counter is incremented and saved before the rating check below reads it.
         PlayerPrefs.SetInt("BeatChangeGuideCount", PlayerPrefs.GetInt("BeatChangeGuideCount", 0) + 1);
-        int num = PlayerPrefs.GetInt("StageClear", 0);
-        PlayerPrefs.SetInt("StageClear", ++num);
+        int stageClearCount = PlayerPrefs.GetInt("StageClear", 0);
+        PlayerPrefs.SetInt("StageClear", ++stageClearCount);
 
         Data_Manager.Instance.Play_SFX(SFX.RESULT_SOUND);
         Data_Manager.Instance.state = MENU_STATE.RESULT;
@@ -170,7 +169,7 @@ public class ResultStagePopup : MonoBehaviour
 
         // Rating prompt is offered every 10th stage clear (10, 20, 30...), unless the player has
         // already rated or has dismissed it three or more times.
-        if (num % 10 == 0 && PlayerPrefs.GetInt("RateComplete",0) == 0 && PlayerPrefs.GetInt("RateIgnore", 0) < 3 && num > 0)
+        if (stageClearCount % 10 == 0 && PlayerPrefs.GetInt("RateComplete",0) == 0 && PlayerPrefs.GetInt("RateIgnore", 0) < 3 && stageClearCount > 0)
         {
             isShowRatingWindow = true;
         }
@@ -184,13 +183,13 @@ public class ResultStagePopup : MonoBehaviour
     {
         // Stars earned since the last box was opened. Example: STAR_INTERVAL 10, 23 total, 10 used
         // gives 13/10, one box, and a full gauge.
-        var usedRandomBoxStar = star - PlayerData.instance.usedStar;
-        var rewardItemCnt = usedRandomBoxStar / Data_Manager.STAR_INTERVAL;
-        randomBoxStarCount.text = usedRandomBoxStar + "/" + Data_Manager.STAR_INTERVAL;
-        randomBoxGauge.fillAmount = Mathf.Clamp01((float)usedRandomBoxStar / Data_Manager.STAR_INTERVAL);
+        var unspentStar = star - PlayerData.instance.usedStar;
+        var rewardItemCnt = unspentStar / Data_Manager.STAR_INTERVAL;
+        randomBoxStarCount.text = unspentStar + "/" + Data_Manager.STAR_INTERVAL;
+        randomBoxGauge.fillAmount = Mathf.Clamp01((float)unspentStar / Data_Manager.STAR_INTERVAL);
         randomBoxCount.text = rewardItemCnt.ToString();
 
-        if (usedRandomBoxStar >= Data_Manager.STAR_INTERVAL)
+        if (unspentStar >= Data_Manager.STAR_INTERVAL)
         {
             btnRandomBoxOpen.interactable = true;
             randomBoxAnim.SetTrigger("get");
@@ -326,18 +325,18 @@ public class ResultStagePopup : MonoBehaviour
     
 
     /// <summary>
-    /// Lays out a nine-slot reward strip centred on the current total (slot 4 is tmpStar-1). A slot
-    /// shows a reward icon only for a milestone still ahead, and its star only for non-negative
-    /// positions.
+    /// Lays out a nine-slot reward strip centred on the current total (slot 4 is newTotalStar-1).
+    /// A slot shows a reward icon only for a milestone still ahead, and its star only for
+    /// non-negative positions.
     /// </summary>
     void MoveReward(int addStar, bool mainRewardOff = false)
     {
-        var tmpStar = oldTotalStar + addStar;
+        var newTotalStar = oldTotalStar + addStar;
 
         for (var i = 0; i < 9; ++i)
         {
-            // The "> tmpStar" check means already reached milestones never show an icon.
-            if ((tmpStar - 3 + i ) % Data_Manager.STAR_INTERVAL == 0 && tmpStar - 3 + i > 0 && tmpStar - 3 + i > tmpStar)
+            // The "> newTotalStar" check means already reached milestones never show an icon.
+            if ((newTotalStar - 3 + i ) % Data_Manager.STAR_INTERVAL == 0 && newTotalStar - 3 + i > 0 && newTotalStar - 3 + i > newTotalStar)
             {
                 rewardIcons[i].SetActive(true);
 
@@ -347,7 +346,7 @@ public class ResultStagePopup : MonoBehaviour
                 rewardIcons[i].SetActive(false);
             }
 
-            if(tmpStar - 4 + i >= 0)
+            if(newTotalStar - 4 + i >= 0)
             {
                 rewardStars[i].enabled = true;
             }
@@ -411,8 +410,8 @@ public class ResultStagePopup : MonoBehaviour
 
     public void OpenRandomBox()
     {
-        var usedRandomBoxStar = PlayerData.instance.totalStar - PlayerData.instance.usedStar;
-        var rewardItemCnt = usedRandomBoxStar / Data_Manager.STAR_INTERVAL;
+        var unspentStar = PlayerData.instance.totalStar - PlayerData.instance.usedStar;
+        var rewardItemCnt = unspentStar / Data_Manager.STAR_INTERVAL;
 
         if(rewardItemCnt > 0)
         {
@@ -454,11 +453,11 @@ public class ResultStagePopup : MonoBehaviour
         Data_Manager.Instance.m_Sound_Manager.SetStop(true);
 
 
-        int currentTimeOffset = PlayerPrefs.GetInt("TotalPlayTime", 0);
+        int totalPlayCount = PlayerPrefs.GetInt("TotalPlayTime", 0);
         bool removeAds = PlayerPrefs.GetInt("RemoveAds",0) == 1;
         // Going to the menu can show an ad whenever TotalPlayTime is above 4. Next and Retry show
         // one only on every third value from 5 (5, 8, 11...).
-        bool isPastFiveEnd = currentTimeOffset > 4;
+        bool showAds = totalPlayCount > 4;
 
         // The rating window takes over the navigation. The button action is handed to it as its
         // completion, and this popup closes.
@@ -488,7 +487,7 @@ public class ResultStagePopup : MonoBehaviour
             }
             else
             {
-                if (Ads_Manager.Instance().IsInterstitialLoaded() && !removeAds && isPastFiveEnd)
+                if (Ads_Manager.Instance().IsInterstitialLoaded() && !removeAds && showAds)
                 {
                     // The close callback clears itself before navigating, so a later ad close
                     // cannot trigger this navigation again.
@@ -518,9 +517,9 @@ public class ResultStagePopup : MonoBehaviour
         Data_Manager.Instance.m_Sound_Manager.SetStop(true);
 
 
-        int currentTimeOffset = PlayerPrefs.GetInt("TotalPlayTime", 0);
+        int totalPlayCount = PlayerPrefs.GetInt("TotalPlayTime", 0);
         bool removeAds = PlayerPrefs.GetInt("RemoveAds", 0) == 1;
-        bool showAds = currentTimeOffset > 4 && (currentTimeOffset-5)%3 == 0;
+        bool showAds = totalPlayCount > 4 && (totalPlayCount-5)%3 == 0;
 
 
         if (ShowRating(Data_Manager.Instance.m_Button_Manager.Button_Next))
@@ -574,9 +573,9 @@ public class ResultStagePopup : MonoBehaviour
         Data_Manager.Instance.m_Sound_Manager.SetStop(true);
 
 
-        int currentTimeOffset = PlayerPrefs.GetInt("TotalPlayTime", 0);
+        int totalPlayCount = PlayerPrefs.GetInt("TotalPlayTime", 0);
         bool removeAds = PlayerPrefs.GetInt("RemoveAds", 0) == 1;
-        bool showAds = currentTimeOffset > 4 && (currentTimeOffset - 5) % 3 == 0;
+        bool showAds = totalPlayCount > 4 && (totalPlayCount - 5) % 3 == 0;
 
         if (ShowRating(Data_Manager.Instance.m_Button_Manager.Button_Retry))
         {

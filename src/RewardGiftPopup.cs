@@ -26,9 +26,9 @@ public class RewardGiftPopup : MonoBehaviour
 
     private void OnEnable()
     {
-        var currentTimeOffset = PlayerPrefs.GetInt("TotalPlayTime", 0);
+        var totalPlayCount = PlayerPrefs.GetInt("TotalPlayTime", 0);
         // Records the play-time value when the gift was last shown.
-        PlayerPrefs.SetInt("LastGiftpopup", currentTimeOffset);
+        PlayerPrefs.SetInt("LastGiftpopup", totalPlayCount);
 
         if (MainSceneScript.mode == GameMode.Stage)
         {
@@ -62,7 +62,7 @@ public class RewardGiftPopup : MonoBehaviour
         // already been granted.
         GetComponent<PopupHelper>().closeEvent.AddListener(GetReward);
 
-        Weighted_Randomizer.IWeightedRandomizer<int> counterRandomizer = new Weighted_Randomizer.DynamicWeightedRandomizer<int>();
+        Weighted_Randomizer.IWeightedRandomizer<int> rewardRandomizer = new Weighted_Randomizer.DynamicWeightedRandomizer<int>();
 
         var randomBoxTable = Data_Manager.Instance.gamedata.randomBoxData;
 
@@ -92,10 +92,10 @@ public class RewardGiftPopup : MonoBehaviour
                     continue;
                 }
             }
-            counterRandomizer.Add(h, randomBoxTable[h].normal);
+            rewardRandomizer.Add(h, randomBoxTable[h].normal);
         }
 
-        int index = counterRandomizer.NextWithReplacement();
+        int index = rewardRandomizer.NextWithReplacement();
         reward = randomBoxTable[index];
 
         for (int i = 0; i < itemType1.Length; ++i)
