@@ -36,7 +36,7 @@ public class ClassicModeSelectPopup : MonoBehaviour
             if (!isLaunch)
             {
                 isLaunch = true;
-                MainSceneScript.Instance.OnSelectClassicMode(1);
+                MainSceneScript.Instance.OnSelectClassicMode((int)MAPSIZE.MAP_4x4);
             }
         });
 
@@ -56,7 +56,7 @@ public class ClassicModeSelectPopup : MonoBehaviour
                 if (!isLaunch)
                 {
                     isLaunch = true;
-                    MainSceneScript.Instance.OnSelectClassicMode(2);
+                    MainSceneScript.Instance.OnSelectClassicMode((int)MAPSIZE.MAP_5x5);
                 }
             }
         });
@@ -76,7 +76,7 @@ public class ClassicModeSelectPopup : MonoBehaviour
                 if (!isLaunch)
                 {
                     isLaunch = true;
-                    MainSceneScript.Instance.OnSelectClassicMode(3);
+                    MainSceneScript.Instance.OnSelectClassicMode((int)MAPSIZE.MAP_6x6);
                 }
             }
         });

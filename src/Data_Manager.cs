@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// <summary>
 /// The scene's hub: game settings and game data from Resources, the state of the game being played,
 /// the scene's managers and popups, coins and the analytics calls. Instance is the scene's object;
-/// without one (data tests) the first use creates it.
+/// without one, the first use creates it.
 /// </summary>
 public class Data_Manager : MonoBehaviour
 {

@@ -140,8 +140,7 @@ public class MainSceneScript : MonoBehaviour
 			OnStage ();
 			stageContents.SetActive(true);
 		}
-		int money = PlayerData.instance.Coin;
-		textCoin.text = money + "";
+		textCoin.text = PlayerData.instance.Coin + "";
 		// The loader is closed only on the first Start in the process. playCount counts scene
 		// starts.
 		if (playCount == 0)
@@ -260,8 +259,8 @@ public class MainSceneScript : MonoBehaviour
     {
         // The cat animation opens when the stored play total is a multiple of 3, including 0.
         Loom.QueueOnMainThread(() => {
-            int tp = PlayerPrefs.GetInt("TotalPlayTimeStage", 0);
-            if (tp % 3 == 0)
+            int stagePlayCount = PlayerPrefs.GetInt("TotalPlayTimeStage", 0);
+            if (stagePlayCount % 3 == 0)
             {
                 classicBtnCat.SetTrigger("open");
             }

@@ -311,18 +311,18 @@ public class PlayerData
                     // if already cleared, skip!
                     if (cStatus.CheckClear(missionData.key)) continue;
 
-                    bool check = true;
+                    bool panelsMatch = true;
                     // panelCount and collectionData must both hold at least 12 entries.
                     for (int i = 0; i < 12; ++i)
                     {
                         if (missionData.collectionData[i] != (panelCount[i] > 0))
                         {
-                            check = false;
+                            panelsMatch = false;
                             break;
                         }
                     }
 
-                    if (check)
+                    if (panelsMatch)
                     {
                         data = missionData;
                         cStatus.SetClear(missionData.key);
@@ -405,17 +405,17 @@ public class PlayerData
 
         for (int i = 0; i < 3; ++i)
         {
-            bool flag = true;
+            bool hasBgm = true;
             // A missing or empty slot clears selectedBgm if it pointed there, so playback never
             // picks an empty slot.
-            if (data.slots[i] == null) flag = false;
+            if (data.slots[i] == null) hasBgm = false;
             else if (data.slots[i].bgmData == null || data.slots[i].bgmData.Length == 0)
             {
-                flag = false;
+                hasBgm = false;
                 data.slots[i].bgmData = null;
             }
 
-            if (!flag)
+            if (!hasBgm)
             {
                 if (data.selectedBgm == i)
                     data.selectedBgm = -1;

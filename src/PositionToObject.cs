@@ -25,9 +25,9 @@ public class PositionToObject : MonoBehaviour {
 	public void Position () {
 		if (OBJ == null) {
 			// If no object has the tag, the position stays as it is.
-			GameObject titleText = GameObject.FindWithTag (TAG);
-			if (titleText != null) {
-				this.transform.position = titleText.transform.position + (Vector3)offset;
+			GameObject taggedObject = GameObject.FindWithTag (TAG);
+			if (taggedObject != null) {
+				this.transform.position = taggedObject.transform.position + (Vector3)offset;
 			}
 		}
 	}

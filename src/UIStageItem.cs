@@ -136,16 +136,16 @@ public class UIStageItem : MonoBehaviour , IPointerDownHandler, IPointerUpHandle
 
         // missionType is 1-based, so subtracting 1 gives the icon index. The table comes from the
         // A/B type first, then the mode.
-        int mission;
+        int missionIconIndex;
         if (MainSceneScript.isTypeNormal) {
             if (PlayerData.instance.isHardMode)
-                mission = Data_Manager.Instance.gamedata.stageInfoDataHard[stage].missionType - 1;
+                missionIconIndex = Data_Manager.Instance.gamedata.stageInfoDataHard[stage].missionType - 1;
             else
-                mission = Data_Manager.Instance.gamedata.stageInfoData[stage].missionType - 1;
+                missionIconIndex = Data_Manager.Instance.gamedata.stageInfoData[stage].missionType - 1;
         } else
-            mission = Data_Manager.Instance.gamedata.stageInfoDataB[stage].missionType - 1;
+            missionIconIndex = Data_Manager.Instance.gamedata.stageInfoDataB[stage].missionType - 1;
 
-        missionIconView.sprite = missionIcon[mission];
+        missionIconView.sprite = missionIcon[missionIconIndex];
         // stage is zero-based, while the label is one-based: index 0 shows "1".
         stageNum.text = (stage + 1).ToString();
         if (isLock)

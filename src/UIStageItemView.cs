@@ -76,13 +76,13 @@ public class UIStageItemView : EnhancedScrollerCellView
             }
         }
 
-        int MAX_STAGE = PlayerData.instance.isHardMode ? Data_Manager.MAX_HARD_STAGE : Data_Manager.MAX_STAGE;
+        int stageCount = PlayerData.instance.isHardMode ? Data_Manager.MAX_HARD_STAGE : Data_Manager.MAX_STAGE;
         int lastStage = (PlayerData.instance.isHardMode) ? PlayerData.instance.lastHOpenLevel + 1 : PlayerData.instance.lastOpenLevel + 1;
 
         for (int i = 0; i < 4; ++i)
         {
             // The last row can be partial. Slots past the stage count are hidden.
-            if (startingIndex + i >= MAX_STAGE)
+            if (startingIndex + i >= stageCount)
             {
                 rowCellViews[i].SetVisible(false);
             }

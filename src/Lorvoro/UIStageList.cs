@@ -28,7 +28,6 @@ namespace Lorvoro{
 
 			scroller.ReloadData();
 
-			float scrollSize = scroller.ScrollRectSize+scroller.ScrollSize;
 
 			// Scrolls so the current stage's row comes into view at 187 units per row, minus 10.
 			// Example: lastStage 9 gives row 2 and position 364.
