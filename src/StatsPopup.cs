@@ -30,10 +30,10 @@ public class StatsPopup : MonoBehaviour
         }
     }
 
-    private void CellOnOff(int num, bool flag)
+    private void CellOnOff(int index, bool isOn)
     {
-        CellObjects[num].SetActive(flag);
-        CellCountObjects[num].SetActive(flag);
+        CellObjects[index].SetActive(isOn);
+        CellCountObjects[index].SetActive(isOn);
     }
 
     void OnEnable()
